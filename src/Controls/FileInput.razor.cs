@@ -1,0 +1,214 @@
+using System;
+using System.Threading.Tasks;
+using Velranex.Core.Models.Language;
+using Velranex.Core.Shared.Attachment;
+using Velranex.Core.Views.ViewLogic;
+using Velranex.RecursiveInput.Models.InputComponents;
+using Velranex.RecursiveInput.Views.Base;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Forms;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
+using Velranex.Core.Interfaces.Services;
+using MudBlazor;
+
+namespace Velranex.RecursiveInput.Views.Controls;
+
+/// <summary>
+/// Blazor file field that uploads, downloads and deletes one attachment bound to the current form
+/// instance; Component.Value holds the attachment id, or null when no file is attached.
+/// </summary>
+public class FileInput : SchemaInputComponentBase<FileUploadComponent>
+{
+    private const string DEFAULT_FILE_NAME = "Register_File_From_Server";
+    /// <summary>
+    /// Cascaded from the enclosing form; while it is null no attachment can be tied to an instance,
+    /// so only a "no file selected" text is shown.
+    /// </summary>
+    [CascadingParameter(Name = "FormInstanceId")] public int? FormInstanceId { get; set; }
+
+    [Inject] private IJavaScriptService jsService { get; set; }
+    [Inject] private PopupService popupService { get; set; }
+    [Inject] private IAttachmentService attachmentService { get; set; }
+    [Inject] private ILocalizationService localization { get; set; }
+
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
+    {
+        if (!EvaluatedAsVisible)
+        {
+            return;
+        }
+
+        builder.OpenComponent<MudText>(0);
+        builder.AddAttribute(1, "ChildContent", (RenderFragment)(b => b.AddContent(2, localization.GetStringOrDefault(Component.Title, string.Empty))));
+        builder.CloseComponent();
+        // Sequence numbers are fixed literals per call site so Blazor's diffing can match frames
+        // across renders; renumbering them changes how updates are applied.
+        builder.AddMarkupContent(3, "\r\n    ");
+        builder.OpenComponent<MudText>(4);
+        builder.AddAttribute(5, "ChildContent", (RenderFragment)(b => b.AddContent(6, localization.GetStringOrDefault(Component.Description, string.Empty))));
+        builder.CloseComponent();
+
+        builder.OpenComponent<MudGrid>(7);
+        builder.AddAttribute(8, "ChildContent", (RenderFragment)(grid =>
+        {
+            if (FormInstanceId.HasValue)
+            {
+                if (Component.Value == null)
+                {
+                    // Disabled hides upload and delete but still leaves download available when a
+                    // file exists.
+                    if (!Disabled)
+                    {
+                        grid.OpenComponent<MudItem>(9);
+                        grid.AddAttribute(10, "Class", "d-flex");
+                        grid.AddAttribute(11, "ChildContent", (RenderFragment)(item =>
+                        {
+                            // The native input is hidden and opened through the label-tagged
+                            // button below, whose "for" must match this "id".
+                            item.OpenComponent<InputFile>(12);
+                            item.AddAttribute(13, "id", "fileInput");
+                            item.AddAttribute(14, "OnChange", EventCallback.Factory.Create<InputFileChangeEventArgs>(this, UploadFile));
+                            item.AddAttribute(15, "hidden", true);
+                            item.CloseComponent();
+                            item.AddMarkupContent(16, "\r\n\r\n                        ");
+                            item.OpenComponent<MudButton>(17);
+                            item.AddAttribute(18, "HtmlTag", "label");
+                            item.AddAttribute(19, "Class", "my-1 mr-2");
+                            item.AddAttribute(20, "Variant", Variant.Filled);
+                            item.AddAttribute(21, "Color", Color.Info);
+                            item.AddAttribute(22, "StartIcon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19.35 10.04C18.67 6.59 15.64 4 12 4 9.11 4 6.6 5.64 5.35 8.04 2.34 8.36 0 10.91 0 14c0 3.31 2.69 6 6 6h13c2.76 0 5-2.24 5-5 0-2.64-2.05-4.78-4.65-4.96zM14 13v4h-4v-4H7l5-5 5 5h-3z\"/>");
+                            item.AddAttribute(23, "for", "fileInput");
+                            item.AddAttribute(24, "ChildContent", (RenderFragment)(b => b.AddContent(25, localization.GetString<CoreLanguageModel>(x => x.General.UploadFile))));
+                            item.CloseComponent();
+                        }));
+                        grid.CloseComponent();
+                    }
+                }
+                else
+                {
+                    grid.OpenComponent<MudItem>(26);
+                    grid.AddAttribute(27, "Class", "d-flex");
+                    grid.AddAttribute(28, "ChildContent", (RenderFragment)(item =>
+                    {
+                        item.OpenComponent<MudButton>(29);
+                        item.AddAttribute(30, "HtmlTag", "label");
+                        item.AddAttribute(31, "Class", "my-1 mr-2");
+                        item.AddAttribute(32, "Variant", Variant.Filled);
+                        item.AddAttribute(33, "Color", Color.Success);
+                        item.AddAttribute(34, "StartIcon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19.35 10.04C18.67 6.59 15.64 4 12 4 9.11 4 6.6 5.64 5.35 8.04 2.34 8.36 0 10.91 0 14c0 3.31 2.69 6 6 6h13c2.76 0 5-2.24 5-5 0-2.64-2.05-4.78-4.65-4.96zM17 13l-5 5-5-5h3V9h4v4h3z\"/>");
+                        item.AddAttribute(35, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, DowloadFileByAttachmentId));
+                        item.AddAttribute(36, "ChildContent", (RenderFragment)(b => b.AddContent(37, localization.GetString<CoreLanguageModel>(x => x.General.Download))));
+                        item.CloseComponent();
+                    }));
+                    grid.CloseComponent();
+
+                    if (!Disabled)
+                    {
+                        grid.OpenComponent<MudItem>(38);
+                        grid.AddAttribute(39, "Class", "d-flex");
+                        grid.AddAttribute(40, "ChildContent", (RenderFragment)(item =>
+                        {
+                            item.OpenComponent<MudButton>(41);
+                            item.AddAttribute(42, "HtmlTag", "label");
+                            item.AddAttribute(43, "Class", "my-1");
+                            item.AddAttribute(44, "Variant", Variant.Filled);
+                            item.AddAttribute(45, "Color", Color.Error);
+                            item.AddAttribute(46, "StartIcon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19.35 10.04C18.67 6.59 15.64 4 12 4c-1.48 0-2.85.43-4.01 1.17l1.46 1.46C10.21 6.23 11.08 6 12 6c3.04 0 5.5 2.46 5.5 5.5v.5H19c1.66 0 3 1.34 3 3 0 1.13-.64 2.11-1.56 2.62l1.45 1.45C23.16 18.16 24 16.68 24 15c0-2.64-2.05-4.78-4.65-4.96zM3 5.27l2.75 2.74C2.56 8.15 0 10.77 0 14c0 3.31 2.69 6 6 6h11.73l2 2L21 20.73 4.27 4 3 5.27zM7.73 10l8 8H6c-2.21 0-4-1.79-4-4s1.79-4 4-4h1.73z\"/>");
+                            item.AddAttribute(47, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, DeleteFile));
+                            item.AddAttribute(48, "ChildContent", (RenderFragment)(b => b.AddContent(49, localization.GetString<CoreLanguageModel>(x => x.General.Delete))));
+                            item.CloseComponent();
+                        }));
+                        grid.CloseComponent();
+                    }
+                }
+            }
+            else
+            {
+                grid.OpenComponent<MudItem>(50);
+                grid.AddAttribute(51, "Class", "d-flex");
+                grid.AddAttribute(52, "ChildContent", (RenderFragment)(item =>
+                {
+                    item.OpenComponent<MudText>(53);
+                    item.AddAttribute(54, "ChildContent", (RenderFragment)(b => b.AddContent(55, localization.GetString<CoreLanguageModel>(x => x.General.HasNotSelectedFile))));
+                    item.CloseComponent();
+                }));
+                grid.CloseComponent();
+            }
+        }));
+        builder.CloseComponent();
+    }
+
+    /// <summary>
+    /// Only runs when a value exists; a null stream from the service means nothing is sent to the
+    /// browser.
+    /// </summary>
+    private async Task DowloadFileByAttachmentId()
+    {
+        if (Component.Value != null)
+        {
+            // Convert.ToInt32 throws if Value holds something not convertible to an int.
+            var fileId = Convert.ToInt32(Component.Value);
+            var (stream, documentExtension) = await attachmentService.DownloadFile(fileId);
+            if (stream != null)
+            {
+                // Every download gets the same base name with the extension returned by the
+                // service, for example "Register_File_From_Server.pdf".
+                await jsService.DownloadFile(stream, $"{DEFAULT_FILE_NAME}.{documentExtension}");
+            }
+        }
+    }
+
+    /// <summary>
+    /// Ignores the pick when no form instance is cascaded, since the upload needs an instance id.
+    /// </summary>
+    private async Task UploadFile(InputFileChangeEventArgs e)
+    {
+        if (FormInstanceId is not { } instanceId)
+        {
+            return;
+        }
+
+        // OpenReadStream throws once more than 512000 bytes (500 KiB) are read, so larger files
+        // fail while the service reads them.
+        var stream = e.File.OpenReadStream(maxAllowedSize: 512000);
+        var contentType = e.File.ContentType;
+
+        var (attachmentId, isOk)
+            = await attachmentService.UploadFile(stream, contentType, AttachmentType.RegisterForm, instanceId);
+
+        // The value changes only when the service returns both an id and success; otherwise the
+        // field keeps its previous state.
+        if (attachmentId != null && isOk)
+        {
+            Component.Value = (object)attachmentId;
+            // Validation runs before ValueChanged so listeners see the control already validated
+            // with the new id.
+            await ValidateControl();
+            await ValueChanged.InvokeAsync(attachmentId.Value);
+        }
+    }
+
+    /// <summary>
+    /// Clears Value only if the service reports the delete succeeded.
+    /// </summary>
+    private async Task DeleteFile()
+    {
+        if (Component.Value == null)
+        {
+            return;
+        }
+
+        var fileId = Convert.ToInt32(Component.Value);
+        var isOk = await attachmentService.DeleteFile(fileId);
+
+        if (isOk)
+        {
+            Component.Value = null;
+            await ValidateControl();
+        }
+
+        // ValueChanged is raised even on failure, then carrying the unchanged id.
+        await ValueChanged.InvokeAsync(Component.Value);
+    }
+}

@@ -1,0 +1,104 @@
+using Velranex.Core.Interfaces.Services;
+using Velranex.Core.Models.Language;
+using Velranex.Core.Shared.Helpers;
+using Velranex.RecursiveInput.Models.AbstractBases;
+using Velranex.RecursiveInput.Models.Containers;
+using Velranex.RecursiveInput.Views.Base;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using MudBlazor;
+
+namespace Velranex.RecursiveInput.Views.Controls;
+
+public partial class MultiContainer : SchemaViewComponentBase<MultiContainerComponent>
+{
+    private const string AddElementIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M4 6H2v14c0 1.1.9 2 2 2h14v-2H4V6zm16-4H8c-1.1 0-2 .9-2 2v12c0 1.1.9 2 2 2h12c1.1 0 2-.9 2-2V4c0-1.1-.9-2-2-2zm-1 9h-4v4h-2v-4H9V9h4V5h2v4h4v2z\"/>";
+    private const string DeleteAllIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M15 16h4v2h-4zm0-8h7v2h-7zm0 4h6v2h-6zM3 18c0 1.1.9 2 2 2h6c1.1 0 2-.9 2-2V8H3v10zM14 5h-3l-1-1H6L5 5H2v2h12z\"/>";
+    private const string DeleteSingleIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M6 19c0 1.1.9 2 2 2h8c1.1 0 2-.9 2-2V7H6v12zM19 4h-3.5l-1-1h-5l-1 1H5v2h14V4z\"/>";
+    private const string AddFirstElementIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19 13h-6v6h-2v-6H5v-2h6V5h2v6h6v2z\"/>";
+
+    [Inject]
+    private ILocalizationService localization { get; set; } = default!;
+    [Parameter]
+    public Dictionary<string, object>? InstanceData { get; set; }
+    [Parameter]
+    public EventCallback ContainerElementsAdded { get; set; }
+    [Parameter]
+    public EventCallback ContainerElementsDeleted { get; set; }
+    private int elementCount;
+
+    protected override async Task OnInitializedAsync()
+    {
+        // Existing data sets the starting count, and defaults are added only when the collector is
+        // empty.
+        elementCount = Component.ComponentsCollector.Count;
+        // A read-only container with no data still shows one empty group.
+        if (ReadOnly && elementCount == 0)
+        {
+            await AddNewElementToValue();
+        }
+        else if (Component.MinCount is not null && Component.MinCount > 0 && elementCount == 0)
+        {
+            for (int index = 0; index < Component.MinCount; index++)
+            {
+                await AddNewElementToValue();
+            }
+        }
+        base.OnInitialized();
+    }
+
+    private async Task AddNewElementToValue()
+    {
+        // elementCount is kept in step with ComponentsCollector.Count by hand; every add or remove
+        // must adjust both, since the markup gates buttons on elementCount.
+        elementCount++;
+        // Each new group is a clone of the Components template so groups never share input
+        // instances; a null clone falls back to an empty group.
+        var newElement = ObjectHelper.Clone(Component.Components);
+        if (newElement != null)
+        {
+            Component.ComponentsCollector.Add(newElement);
+        }
+        else
+        {
+            Component.ComponentsCollector.Add(new());
+        }
+        await ContainerElementsAdded.InvokeAsync();
+    }
+
+    private async Task DeleteElement(int index)
+    {
+        elementCount--;
+        Component.ComponentsCollector.RemoveAt(index);
+        await ContainerElementsDeleted.InvokeAsync();
+    }
+
+    private async Task CloseTabCallback(MudTabPanel panel)
+    {
+        // Tab IDs are built in the markup as "{index}-dynamic_tab_element_index", so the part
+        // before the first dash is the position in ComponentsCollector. Changing the ID format
+        // breaks this parse.
+        int index = int.Parse(((string)panel.ID!).Split("-")[0]!);
+        await DeleteElement(index);
+    }
+
+    private async Task DeleteAllElement()
+    {
+        elementCount = 0;
+        Component.ComponentsCollector = new();
+        await ContainerElementsDeleted.InvokeAsync();
+    }
+    private int GetColumnCount(int? columnCount)
+    {
+        int columns = 12;
+        if (columnCount is not null && columnCount > 0 && columnCount < 13)
+        {
+            // MudBlazor's grid has 12 units per row, so 3 columns gives 12 / 3 = 4 units per item;
+            // values outside 1–12 keep each item full width.
+            columns = columns / (int)columnCount;
+        }
+        return columns;
+    }
+
+
+}
