@@ -1,0 +1,11 @@
+using Velranex.RecursiveInput.Models.Validation;
+
+namespace Velranex.RecursiveInput.Models.AbstractBases
+{
+    public abstract class InputComponentBase : SchemaComponentBase
+    {
+        public object? Value { get; set; }
+
+        public ComponentLogic Validation { get; set; } = new();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Velranex.RecursiveInput.Shared
+{
+    public enum DateTimeInputType
+    {
+        Date,
+        DateTime,
+        Time
+    }
+}

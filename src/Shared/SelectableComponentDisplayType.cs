@@ -1,0 +1,9 @@
+namespace Velranex.RecursiveInput.Shared
+{
+    public enum SelectableComponentDisplayType
+    {
+        Dropdown,
+        ListBox,
+        RadioButton
+    }
+}
