@@ -1,0 +1,9 @@
+// Stand-in for the maker's Velranex.Core framework, which can't be had: only what the library calls.
+
+namespace Velranex.Core.Models.General.Popup
+{
+    public enum ToastType
+    {
+        Error
+    }
+}

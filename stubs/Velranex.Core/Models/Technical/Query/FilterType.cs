@@ -1,0 +1,10 @@
+// Stand-in for the maker's Velranex.Core framework, which can't be had: only what the library calls.
+
+namespace Velranex.Core.Models.Technical.Query
+{
+    public enum FilterType
+    {
+        In,
+        Contains
+    }
+}
