@@ -6,6 +6,7 @@ using Velranex.RecursiveInput.Models.Containers;
 using Velranex.RecursiveInput.Models.Helpers;
 using Velranex.RecursiveInput.Models.InformationalComponents;
 using Velranex.RecursiveInput.Models.InputComponents;
+using Velranex.RecursiveInput.Models.Validation;
 using Velranex.RecursiveInput.Views.Controls.Interfaces;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -4,7 +4,6 @@ using Velranex.Core.Views.Components.General;
 using Velranex.RecursiveInput.Models.AbstractBases;
 using Velranex.RecursiveInput.Models.InformationalComponents;
 using Velranex.RecursiveInput.Models.InputComponents;
-using Velranex.RecursiveInput.Shared.Static;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;

@@ -5,7 +5,6 @@ using Velranex.Core.Views.Components.General;
 using Velranex.Core.Views.ViewLogic;
 using Velranex.RecursiveInput.Models.Helpers;
 using Velranex.RecursiveInput.Models.InputComponents;
-using Velranex.RecursiveInput.Shared.Layouts;
 using Microsoft.AspNetCore.Components;
 using MudBlazor;
 using System.Linq;

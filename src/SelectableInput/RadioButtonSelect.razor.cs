@@ -1,8 +1,5 @@
 using Velranex.Core.Interfaces.Services;
 using Velranex.Core.Models.Language;
-using Velranex.Core.Views.Base;
-using Velranex.Core.Views.Directives;
-using Velranex.Core.Views.Resources;
 using Velranex.RecursiveInput.Models.AbstractBases;
 using Microsoft.AspNetCore.Components;
 using MudBlazor;

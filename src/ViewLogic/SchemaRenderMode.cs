@@ -1,6 +1,5 @@
 using Velranex.RecursiveInput.Models.AbstractBases;
 using Velranex.RecursiveInput.Models.Validation;
-using Velranex.RecursiveInput.Shared.Extensions;
 
 namespace Velranex.RecursiveInput.Views.ViewLogic
 {
