@@ -31,7 +31,7 @@ public class ActionButton : SchemaViewComponentBase<ButtonInputComponent>
 			__builder.AddAttribute(3, "ChildContent", (RenderFragment)(__builder2 =>
 			{
 				__builder2.OpenComponent<MudButton>(4);
-				__builder2.AddAttribute(5, "DisableElevation", true);
+				__builder2.AddAttribute(5, "DropShadow", false);
 				__builder2.AddAttribute(6, "Class", "my-2");
 				__builder2.AddAttribute(7, "Variant", Variant.Filled);
 				__builder2.AddAttribute(8, "Disabled", !EvaluatedAsEnabled);

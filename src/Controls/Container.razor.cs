@@ -63,7 +63,7 @@ public class Container : SchemaViewComponentBase<ContainerComponent>
                 __builder.AddAttribute(8, "ChildContent", (RenderFragment)(__builder2 =>
                 {
                     __builder2.OpenComponent<MudExpansionPanel>(9);
-                __builder2.AddAttribute(10, "IsInitiallyExpanded", (bool)true);
+                __builder2.AddAttribute(10, "Expanded", (bool)true);
                 __builder2.AddAttribute(11, "Dense", (bool)true);
                     __builder2.AddAttribute(12, "TitleContent", (RenderFragment)(__builder3 =>
                     {
@@ -183,7 +183,7 @@ public class Container : SchemaViewComponentBase<ContainerComponent>
                     __builder.AddAttribute(58, "ChildContent", (RenderFragment)(__builder2 =>
                     {
                         __builder2.OpenComponent<MudExpansionPanel>(59);
-                    __builder2.AddAttribute(60, "IsInitiallyExpanded", (bool)true);
+                    __builder2.AddAttribute(60, "Expanded", (bool)true);
                     __builder2.AddAttribute(61, "Dense", (bool)true);
                         __builder2.AddAttribute(62, "TitleContent", (RenderFragment)(__builder3 =>
                         {

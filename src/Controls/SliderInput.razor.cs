@@ -1,7 +1,6 @@
 using Velranex.Core.Interfaces.Services;
 using Velranex.RecursiveInput.Models.InputComponents;
 using Velranex.RecursiveInput.Shared;
-using Velranex.RecursiveInput.Shared.Static;
 using Velranex.RecursiveInput.Views.Base;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -51,10 +50,10 @@ public class SliderInput : SchemaInputComponentBase<SliderInputComponent>
     {
         // Sequence numbers here continue from the outer tree so each layout keeps distinct numbers
         // within this component.
-        builder.OpenComponent<MudList>(4);
+        builder.OpenComponent<MudList<object>>(4);
         builder.AddAttribute(5, "ChildContent", (RenderFragment)(list =>
         {
-            list.OpenComponent<MudListItem>(6);
+            list.OpenComponent<MudListItem<object>>(6);
             list.AddAttribute(7, "ChildContent", (RenderFragment)(item =>
             {
                 item.OpenComponent<MudText>(8);
@@ -65,7 +64,7 @@ public class SliderInput : SchemaInputComponentBase<SliderInputComponent>
             }));
             list.CloseComponent();
 
-            list.OpenComponent<MudListItem>(14);
+            list.OpenComponent<MudListItem<object>>(14);
             list.AddAttribute(15, "ChildContent", (RenderFragment)(item =>
             {
                 item.OpenComponent<MudText>(16);
@@ -76,7 +75,7 @@ public class SliderInput : SchemaInputComponentBase<SliderInputComponent>
             }));
             list.CloseComponent();
 
-            list.OpenComponent<MudListItem>(22);
+            list.OpenComponent<MudListItem<object>>(22);
             list.AddAttribute(23, "ChildContent", (RenderFragment)(item =>
             {
                 item.OpenComponent<MudSlider<double>>(24);
@@ -99,7 +98,7 @@ public class SliderInput : SchemaInputComponentBase<SliderInputComponent>
             }));
             list.CloseComponent();
 
-            list.OpenComponent<MudListItem>(37);
+            list.OpenComponent<MudListItem<object>>(37);
             list.AddAttribute(38, "ChildContent", (RenderFragment)(item =>
             {
                 item.OpenComponent<MudText>(39);
@@ -114,7 +113,7 @@ public class SliderInput : SchemaInputComponentBase<SliderInputComponent>
             // otherwise.
             if (ValidationError)
             {
-                list.OpenComponent<MudListItem>(44);
+                list.OpenComponent<MudListItem<object>>(44);
                 list.AddAttribute(45, "ChildContent", (RenderFragment)(item =>
                 {
                     item.OpenComponent<MudText>(46);

@@ -1,5 +1,4 @@
 using Velranex.Core.Models.Language;
-using Velranex.Core.Views.Header;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;
@@ -122,9 +121,9 @@ public class CheckboxSelect<T> : SelectableInputComponentBase<T>
             builder.AddAttribute(40, "Disabled", ItemDisabledSelector(item));
             // Disabled makes every box read-only; ItemDisabledSelector greys out single items.
             builder.AddAttribute(41, "ReadOnly", Disabled);
-            builder.AddAttribute(42, "Checked", IsChecked(item));
+            builder.AddAttribute(42, "Value", IsChecked(item));
             // The item is captured per iteration, so each callback toggles its own value.
-            builder.AddAttribute(43, "CheckedChanged", EventCallback.Factory.Create<bool>(this, x => ChangedCheckedValues(x, item)));
+            builder.AddAttribute(43, "ValueChanged", EventCallback.Factory.Create<bool>(this, x => ChangedCheckedValues(x, item)));
             builder.CloseComponent();
         }
     }

@@ -1,5 +1,4 @@
 using Velranex.Core.Models.Language;
-using Velranex.Core.Views.Header;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;
@@ -46,10 +45,10 @@ public class ListBoxSingleSelect<T> : SelectableInputComponentBase<T>
         builder.AddAttribute(6, "Class", Error ? cssErrorClass : cssDefaultClass);
         builder.AddAttribute(7, "ChildContent", (RenderFragment)(paper =>
         {
-            paper.OpenComponent<MudList>(8);
+            paper.OpenComponent<MudList<object>>(8);
             paper.AddAttribute(9, "Class", Disabled ? "disabled-list" : "not-disabled-list");
             // With no items, or when disabled, clicks are ignored, so the selection cannot change.
-            paper.AddAttribute(10, "Clickable", !Disabled && Items.Count > 0);
+            paper.AddAttribute(10, "ReadOnly", !(!Disabled && Items.Count > 0));
             paper.AddAttribute(11, "SelectedValue", Value);
             paper.AddAttribute(12, "SelectedValueChanged", EventCallback.Factory.Create<object>(this, ChangedOption));
             paper.AddAttribute(13, "Dense", true);
@@ -120,7 +119,7 @@ public class ListBoxSingleSelect<T> : SelectableInputComponentBase<T>
                 if (!ItemVisibleSelector(item))
                     continue;
 
-                stack.OpenComponent<MudListItem>(37);
+                stack.OpenComponent<MudListItem<object>>(37);
                 // Horizontal rows use full-height items; vertical lists use dense items.
                 stack.AddAttribute(38, "Dense", (bool?)!Horizontal);
                 stack.AddAttribute(39, "Disabled", ItemDisabledSelector(item));
