@@ -127,11 +127,8 @@ public class DateTimeInput : SchemaInputComponentBase<DateTimeInputComponent>
                     tempDateValue = dtoValue.Date;
                     break;
                 case DateTimeInputType.DateTime:
-                    // For a combined value, the offset is turned into local time for the date
-                    // part, but the time part is taken from the offset's own clock time. The two
-                    // match only when the offset equals the local one.
                     tempDateValue = dtoValue.LocalDateTime;
-                    tempTimeValue = dtoValue.TimeOfDay;
+                    tempTimeValue = dtoValue.LocalDateTime.TimeOfDay;
                     break;
             }
         }

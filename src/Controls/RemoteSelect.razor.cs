@@ -36,7 +36,7 @@ public partial class RemoteSelect : SchemaInputComponentBase<RemoteSelectableCom
     protected override async Task OnInitializedAsync() {
         // Dropdowns load their own data in RemoteDropdownSelect, so no type lookup or fetch is
         // done here.
-        if (Component.DisplayType == SelectableComponentDisplayType.DropDown) return;
+        if (Component.DisplayType == SelectableComponentDisplayType.Dropdown) return;
         itemType = await GetItemType();
         // An unknown source type or an unresolved entity name leaves the property lookups null,
         // which makes the markup show the unsupported-property message.
@@ -58,7 +58,7 @@ public partial class RemoteSelect : SchemaInputComponentBase<RemoteSelectableCom
         isLoading = true;
         List<EntityBase> result = new();
         switch (Component.ItemsSourceType) {
-            case RemoteSourceType.BaseEntity:
+            case RemoteSourceType.Business:
                 result = await GetBaseData();
                 break;
             case RemoteSourceType.User:
@@ -102,7 +102,7 @@ public partial class RemoteSelect : SchemaInputComponentBase<RemoteSelectableCom
 
     private async Task<Type?> GetItemType() {
         switch (Component.ItemsSourceType) {
-            case RemoteSourceType.BaseEntity:
+            case RemoteSourceType.Business:
                 return (await baseService.GetBaseTypeByName(Component.ItemsSourcePath));
             case RemoteSourceType.User:
                 return (typeof(UserBaseData));

@@ -11,7 +11,7 @@ namespace Velranex.RecursiveInput.Views.SelectableInput;
 /// Shared parameters for selectable inputs. Value is object: a List&lt;object&gt; of item values
 /// for the checkbox list, a single item value for the list box.
 /// </summary>
-public class SelectableInputComponentBase<T> : FendaRaComponentBase
+public class SelectableInputComponentBase<T> : ClinSysComponentBase
 {
     /// <summary>
     /// Название списка
