@@ -48,8 +48,12 @@ namespace Velranex.Core.Interfaces.Services
 
         public async Task SetImageFromStream(string elementId, Stream stream, string mimeType)
         {
+            // The view hands the same stream after every render, so each call sends its own copy.
+            var content = new MemoryStream();
             stream.Position = 0;
-            using var streamReference = new DotNetStreamReference(stream, leaveOpen: true);
+            await stream.CopyToAsync(content);
+            content.Position = 0;
+            using var streamReference = new DotNetStreamReference(content);
             await jsRuntime.InvokeVoidAsync("velranex.setImageFromStream", elementId, streamReference, mimeType);
         }
 

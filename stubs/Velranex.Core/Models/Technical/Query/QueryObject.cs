@@ -1,4 +1,6 @@
 // Stand-in for the maker's Velranex.Core framework, which can't be had: only what the library calls.
+using System.Collections;
+using System.Globalization;
 
 namespace Velranex.Core.Models.Technical.Query
 {
@@ -47,6 +49,39 @@ namespace Velranex.Core.Models.Technical.Query
         {
             MultiFilters.Add((fields, value));
             return this;
+        }
+
+        /// <summary>
+        /// What the back end does with the query: the rows that pass every filter, up to the limit.
+        /// Fields match property names case-insensitively; a dotted path such as "Name.en" reads
+        /// an entry of a LocalizedString.
+        /// </summary>
+        public IEnumerable<T> Apply<T>(IEnumerable<T> rows)
+        {
+            var found = rows.Where(row =>
+                Queries.All(query => Matches(row, query.field, FilterType.In, new object[] { query.value }))
+                && Filters.All(filter => Matches(row, filter.field, filter.type, filter.values))
+                && MultiFilters.All(filter => filter.fields.Any(field => Matches(row, field.Key, field.Value, new object[] { filter.value }))));
+            return Limit.HasValue ? found.Take(Limit.Value) : found;
+        }
+
+        private static bool Matches(object? row, string field, FilterType type, IEnumerable<object> values)
+        {
+            var text = Convert.ToString(Read(row, field), CultureInfo.InvariantCulture);
+            return text != null && values.Select(value => Convert.ToString(value, CultureInfo.InvariantCulture) ?? string.Empty).Any(value => type == FilterType.In
+                ? string.Equals(text, value, StringComparison.OrdinalIgnoreCase)
+                : text.Contains(value, StringComparison.OrdinalIgnoreCase));
+        }
+
+        private static object? Read(object? row, string path)
+        {
+            foreach (var name in path.Split('.'))
+            {
+                row = row is IDictionary dictionary
+                    ? dictionary.Contains(name) ? dictionary[name] : null
+                    : row?.GetType().GetProperties().FirstOrDefault(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase))?.GetValue(row);
+            }
+            return row;
         }
     }
 }
