@@ -10,7 +10,7 @@ namespace Velranex.RecursiveInput.Views.Tests;
 /// <summary>
 /// Registers what a host registers: MudBlazor and the framework's services; rules run for real.
 /// </summary>
-public abstract class FormTestBase : BunitContext
+public abstract class FormTestBase : BunitContext, IAsyncLifetime
 {
     protected FormTestBase()
     {
@@ -19,7 +19,23 @@ public abstract class FormTestBase : BunitContext
         Services.AddScoped<ILocalizationService, LocalizationService>();
         Services.AddScoped<IJavaScriptService, JavaScriptService>();
         Services.AddScoped<PopupService>();
+        Services.AddSingleton<IBaseService>(BaseService);
+        Services.AddSingleton<IUserService>(UserService);
+        Services.AddSingleton<IAttachmentService>(AttachmentService);
     }
+
+    protected InMemoryBaseService BaseService { get; } = new();
+
+    protected InMemoryUserService UserService { get; } = new();
+
+    protected InMemoryAttachmentService AttachmentService { get; } = new();
+
+    public Task InitializeAsync() => Task.CompletedTask;
+
+    /// <summary>
+    /// MudBlazor's services can only be disposed asynchronously.
+    /// </summary>
+    Task IAsyncLifetime.DisposeAsync() => DisposeAsync().AsTask();
 
     protected static LocalizedString Text(string english) => new() { ["en"] = english };
 }
