@@ -10,7 +10,7 @@ namespace Velranex.RecursiveInput.Views.Tests;
 /// <summary>
 /// Registers what a host registers: MudBlazor and the framework's services; rules run for real.
 /// </summary>
-public abstract class FormTestBase : BunitContext
+public abstract class FormTestBase : BunitContext, IAsyncLifetime
 {
     protected FormTestBase()
     {
@@ -20,6 +20,12 @@ public abstract class FormTestBase : BunitContext
         Services.AddScoped<IJavaScriptService, JavaScriptService>();
         Services.AddScoped<PopupService>();
     }
+
+    // xunit 2 disposes test classes only synchronously; MudBlazor's pickers and fields hold services
+    // that can only be disposed asynchronously.
+    Task IAsyncLifetime.InitializeAsync() => Task.CompletedTask;
+
+    Task IAsyncLifetime.DisposeAsync() => base.DisposeAsync().AsTask();
 
     protected static LocalizedString Text(string english) => new() { ["en"] = english };
 }
