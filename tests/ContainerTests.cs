@@ -1,0 +1,86 @@
+using Bunit;
+using Velranex.Core.Models.Language;
+using Velranex.RecursiveInput.Models.AbstractBases;
+using Velranex.RecursiveInput.Models.Containers;
+using Velranex.RecursiveInput.Models.InputComponents;
+using Velranex.RecursiveInput.Models.Validation;
+using Velranex.RecursiveInput.Shared;
+using Velranex.RecursiveInput.Views.Controls;
+
+namespace Velranex.RecursiveInput.Views.Tests;
+
+public class ContainerTests : FormTestBase
+{
+    private static TextInputComponent Field(string name) => new() { VariableName = name, Title = Text(name) };
+
+    private static MultiContainerComponent Group(int min, int max, params SchemaComponentBase[] template) => new()
+    {
+        VariableName = "rows", Title = Text("Rows"), DisplayType = ContainerDisplayType.Accordion,
+        MinCount = min, MaxCount = max, Components = template.ToList()
+    };
+
+    private static IEnumerable<AngleSharp.Dom.IElement> Buttons(IRenderedComponent<SchemaContainer> cut, string iconPath) =>
+        cut.FindAll("button").Where(b => b.InnerHtml.Contains(iconPath));
+
+    private const string AddIcon = "M4 6H2v14", DeleteAllIcon = "M15 16h4v2h-4z", DeleteOneIcon = "M6 19c0 1.1";
+
+    [Fact]
+    public void FormShowsTitleAndDescriptionOrPleaseWaitWithoutSchema()
+    {
+        var cut = Render<SchemaContainer>(p => p.Add(x => x.Schema, new ContainerComponent
+        {
+            Title = Text("Admission"), Description = Text("Fill in on arrival")
+        }));
+        Assert.Contains("Admission", cut.Find("h4").TextContent);
+        Assert.Contains("Fill in on arrival", cut.Markup);
+
+        var waiting = Render<SchemaContainer>();
+        Assert.Contains(new CoreLanguageModel().General.LoadPleaseWait, waiting.Markup);
+    }
+
+    [Fact]
+    public void TabPanelGivesOneTabPerChildWithFlatListAndGridCells()
+    {
+        var schema = new ContainerComponent
+        {
+            DisplayType = ContainerDisplayType.TabPanel,
+            Components =
+            [
+                new ContainerComponent { Title = Text("Person"), DisplayType = ContainerDisplayType.List, Components = [Field("name")] },
+                new ContainerComponent { Title = Text("Numbers"), DisplayType = ContainerDisplayType.Grid, ColumnCount = 3, Components = [Field("a"), Field("b"), Field("c")] }
+            ]
+        };
+
+        var cut = Render<SchemaContainer>(p => p.Add(x => x.Schema, schema));
+
+        Assert.Equal(["Person", "Numbers"], cut.FindAll(".mud-tab").Select(t => t.TextContent.Trim()));
+        Assert.Empty(cut.FindAll(".mud-expand-panel"));
+        Assert.Contains("name", cut.Markup);
+        Assert.Equal(3, cut.FindAll(".mud-grid-item-xs-4").Count);
+    }
+
+    [Fact]
+    public void MultiContainerKeepsGroupCountBetweenMinAndMax()
+    {
+        var cut = Render<SchemaContainer>(p => p.Add(x => x.Schema, Group(2, 3, Field("name"))));
+        Assert.Equal(2, cut.FindAll("input").Count);
+        Assert.Empty(Buttons(cut, DeleteOneIcon));
+        Assert.Empty(Buttons(cut, DeleteAllIcon));
+
+        Buttons(cut, AddIcon).Single().Click();
+        Assert.Equal(3, cut.FindAll("input").Count);
+        Assert.Empty(Buttons(cut, AddIcon));
+
+        Buttons(cut, DeleteOneIcon).First().Click();
+        Assert.Equal(2, cut.FindAll("input").Count);
+
+        var empty = Group(0, 5, Field("name"));
+        var cut2 = Render<SchemaContainer>(p => p.Add(x => x.Schema, empty));
+        cut2.Find("button").Click();
+        Buttons(cut2, AddIcon).Single().Click();
+        Assert.Equal(2, empty.ComponentsCollector.Count);
+        Buttons(cut2, DeleteAllIcon).Single().Click();
+        Assert.Empty(empty.ComponentsCollector);
+        Assert.Empty(cut2.FindAll("input"));
+    }
+}
