@@ -49,7 +49,7 @@ namespace Velranex.RecursiveInput.Views.Controls
                 builder.OpenComponent<LocalDropdownSelect>(0);
                 builder.AddAttribute(1, "Component", this.Component);
                 builder.AddAttribute(2, "ValueChanged", EventCallback.Factory.Create<object>(this, this.ValueChanged));
-                builder.AddAttribute(3, "IsValidChanged", EventCallback.Factory.Create<bool>(this, this.IsValidChanged));
+                builder.AddAttribute(3, "IsValidChanged", EventCallback.Factory.Create<bool>(this, OnDropDownIsValidChanged));
                 builder.CloseComponent();
                 return;
             }
@@ -143,6 +143,15 @@ namespace Velranex.RecursiveInput.Views.Controls
                 builder.AddAttribute(54, "Disabled", this.Disabled);
                 builder.CloseComponent();
             }
+        }
+
+        /// <summary>
+        /// The dropdown validates itself, so its result is kept as this control's validity too.
+        /// </summary>
+        private async Task OnDropDownIsValidChanged(bool isValid)
+        {
+            this.IsValid = isValid;
+            await this.IsValidChanged.InvokeAsync(this.IsValid);
         }
 
         private async Task ChangeValue(object input)
