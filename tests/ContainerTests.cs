@@ -60,7 +60,7 @@ public class ContainerTests : FormTestBase
     }
 
     [Fact]
-    public void MultiContainerKeepsGroupCountBetweenMinAndMax()
+    public async Task MultiContainerKeepsGroupCountBetweenMinAndMax()
     {
         var cut = Render<SchemaContainer>(p => p.Add(x => x.Schema, Group(2, 3, Field("name"))));
         Assert.Equal(2, cut.FindAll("input").Count);
@@ -71,7 +71,7 @@ public class ContainerTests : FormTestBase
         Assert.Equal(3, cut.FindAll("input").Count);
         Assert.Empty(Buttons(cut, AddIcon));
 
-        Buttons(cut, DeleteOneIcon).First().Click();
+        await Buttons(cut, DeleteOneIcon).First().ClickAsync(new());
         Assert.Equal(2, cut.FindAll("input").Count);
 
         var empty = Group(0, 5, Field("name"));
@@ -79,7 +79,7 @@ public class ContainerTests : FormTestBase
         cut2.Find("button").Click();
         Buttons(cut2, AddIcon).Single().Click();
         Assert.Equal(2, empty.ComponentsCollector.Count);
-        Buttons(cut2, DeleteAllIcon).Single().Click();
+        await Buttons(cut2, DeleteAllIcon).Single().ClickAsync(new());
         Assert.Empty(empty.ComponentsCollector);
         Assert.Empty(cut2.FindAll("input"));
     }

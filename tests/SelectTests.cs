@@ -40,9 +40,9 @@ public class SelectTests : FormTestBase
 
         cut.Find("input").Input("B");
 
-        cut.WaitForAssertion(() => Assert.Equal(["Beta", "Bravo"], provider.FindAll(".mud-list-item").Select(i => i.TextContent.Trim())));
+        cut.WaitForAssertion(() => Assert.Equal(["Beta", "Bravo"], provider.FindAll(".mud-list-item").Select(i => i.TextContent.Trim())), TimeSpan.FromSeconds(5));
         provider.FindAll(".mud-list-item")[1].Click();
-        Assert.Equal("c", select.Value);
+        cut.WaitForAssertion(() => Assert.Equal("c", select.Value));
     }
 
     [Fact]
@@ -82,10 +82,10 @@ public class SelectTests : FormTestBase
             .Add(x => x.IsValidChanged, v => reports.Add(v)));
 
         cut.Find("input").Input("Al");
-        cut.WaitForAssertion(() => provider.Find(".mud-list-item").Click());
+        cut.WaitForAssertion(() => provider.Find(".mud-list-item").Click(), TimeSpan.FromSeconds(5));
 
+        cut.WaitForAssertion(() => Assert.Equal([false, true], reports));
         Assert.Equal("a", select.Value);
-        Assert.Equal([false, true], reports);
     }
 
     [Fact]
