@@ -70,6 +70,9 @@ public partial class MultiContainer : SchemaViewComponentBase<MultiContainerComp
     {
         elementCount--;
         Component.ComponentsCollector.RemoveAt(index);
+        // Yields first so the removed group renders away and its controls unregister; otherwise
+        // they would still count towards the form's validity when the others are refreshed.
+        await Task.Yield();
         await ContainerElementsDeleted.InvokeAsync();
     }
 
@@ -86,6 +89,7 @@ public partial class MultiContainer : SchemaViewComponentBase<MultiContainerComp
     {
         elementCount = 0;
         Component.ComponentsCollector = new();
+        await Task.Yield();
         await ContainerElementsDeleted.InvokeAsync();
     }
     private int GetColumnCount(int? columnCount)

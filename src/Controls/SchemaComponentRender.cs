@@ -203,6 +203,8 @@ namespace Velranex.RecursiveInput.Views.Controls
             // After elements are deleted every registered control is told to refresh, since
             // removed entries can change other controls' state.
             childControls.ForEach(c => c.ControlStateChanged());
+            // Recomputed here too, as no control may be left to report the removed ones' absence.
+            _ = OnIsValidChanged(true);
         }
 
         /// <summary>
