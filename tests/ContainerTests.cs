@@ -83,4 +83,20 @@ public class ContainerTests : FormTestBase
         Assert.Empty(empty.ComponentsCollector);
         Assert.Empty(cut2.FindAll("input"));
     }
+
+    [Fact]
+    public void EachGroupGetsItsOwnTypedCopyOfTheTemplate()
+    {
+        var number = new NumberInputComponent { VariableName = "dose", Validation = new ComponentLogic { Logic = "value < 5" } };
+        var rows = Group(2, 2, Field("name"), number);
+        var cut = Render<SchemaContainer>(p => p.Add(x => x.Schema, rows));
+
+        cut.FindAll("input")[0].Input("first");
+
+        var groups = rows.ComponentsCollector;
+        Assert.All(groups, g => Assert.Equal([typeof(TextInputComponent), typeof(NumberInputComponent)], g.Select(c => c.GetType())));
+        Assert.Equal(["first", null], groups.Select(g => ((TextInputComponent)g[0]).Value));
+        Assert.Null(((TextInputComponent)rows.Components[0]).Value);
+        Assert.Equal("value < 5", ((NumberInputComponent)groups[1][1]).Validation.Logic);
+    }
 }

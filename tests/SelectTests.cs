@@ -105,7 +105,7 @@ public class SelectTests : FormTestBase
         cut.Find("input[type=checkbox]").Change(false);
         cut.Render();
 
-        Assert.Empty(cut.FindAll(".mud-selected-item"));
+        Assert.Null(cut.FindComponent<MudList<object>>().Instance.SelectedValue);
         Assert.Null(boxes.Value);
     }
 }
