@@ -73,7 +73,7 @@ public class InputTests : FormTestBase
     }
 
     [Fact]
-    public void DateTimeAndDateTimeStoreDefaultsAndPicksAsTheirTypes()
+    public void DateAndTimeFieldsStoreDefaultsAndPicksAsTheirTypes()
     {
         var at = new DateTime(2024, 5, 1, 8, 30, 0);
         var date = new DateTimeInputComponent { InputType = DateTimeInputType.Date, DefaultValue = at };
