@@ -11,6 +11,7 @@ using Velranex.RecursiveInput.Models.AbstractBases;
 using Velranex.RecursiveInput.Models.Containers;
 using Velranex.RecursiveInput.Models.InformationalComponents;
 using Velranex.RecursiveInput.Models.InputComponents;
+using Velranex.RecursiveInput.Models.Validation;
 using Velranex.RecursiveInput.Shared;
 using Velranex.RecursiveInput.Views.Controls;
 
@@ -110,15 +111,21 @@ public class BackEndTests : FormTestBase
     [Fact]
     public async Task FileFieldUploadsDownloadsAndDeletesAFile()
     {
-        var file = new FileUploadComponent { Title = Text("Report") };
+        var file = new FileUploadComponent { Title = Text("Report"), Validation = new ComponentLogic { Logic = "value != null" } };
+        var (changes, reports) = (0, new List<bool>());
         var cut = Render<CascadingValue<int?>>(p => p
             .Add(x => x.Name, "FormInstanceId")
             .Add(x => x.Value, 7)
-            .AddChildContent<SchemaContainer>(form => form.Add(x => x.Schema, file)));
+            .AddChildContent<SchemaContainer>(form => form
+                .Add(x => x.Schema, new ContainerComponent { Components = [file] })
+                .Add(x => x.ValueChanged, () => changes++)
+                .Add(x => x.IsValidChanged, valid => reports.Add(valid))));
 
         cut.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromText("hello", "report.pdf", contentType: "application/pdf"));
         cut.WaitForAssertion(() => Assert.NotNull(file.Value));
         var id = (int)file.Value!;
+        Assert.Equal(1, changes);
+        Assert.True(reports[^1]);
         cut.FindAll("label").Single(l => l.TextContent.Contains("Download")).Click();
 
         Assert.Equal("Register_File_From_Server.pdf", JSInterop.VerifyInvoke("velranex.downloadFileFromStream").Arguments[0]);
@@ -126,6 +133,7 @@ public class BackEndTests : FormTestBase
         cut.FindAll("label").Single(l => l.TextContent.Contains("Delete")).Click();
 
         cut.WaitForAssertion(() => Assert.Null(file.Value));
+        Assert.False(reports[^1]);
         Assert.Null((await AttachmentService.DownloadFile(id)).stream);
         Assert.NotNull(cut.FindComponent<InputFile>());
     }

@@ -145,8 +145,10 @@ public class ChildSchemaComponentRenderer : ComponentBase
         }
         else if (Model is FileUploadComponent fup)
         {
-            __builder.OpenComponent<FileInput>(41);
-            __builder.AddAttribute(42, "Component", fup);
+            __builder.OpenComponent<FileInput>(50);
+            __builder.AddAttribute(51, "ValueChanged", EventCallback.Factory.Create<object>(this, ParentRenderer.InputValueChanged));
+            __builder.AddAttribute(52, "IsValidChanged", EventCallback.Factory.Create<bool>(this, ParentRenderer.OnIsValidChanged));
+            __builder.AddAttribute(53, "Component", fup);
             __builder.CloseComponent();
         }
         else if (Model is DateTimeInputComponent dtic)

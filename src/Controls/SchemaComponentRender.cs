@@ -129,9 +129,7 @@ namespace Velranex.RecursiveInput.Views.Controls
             }
             else if (Model is FileUploadComponent fileUpload)
             {
-                // FileUploadComponent is rendered as a display control, so its control gets no
-                // ValueChanged or IsValidChanged callbacks from here.
-                RenderDisplayControl<FileInput>(builder, 45, fileUpload);
+                RenderInputControl<FileInput>(builder, 54, fileUpload);
             }
             else if (Model is DateTimeInputComponent dateTimeInput)
             {
