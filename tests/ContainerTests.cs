@@ -1,5 +1,8 @@
 using Bunit;
+using MudBlazor;
+using Newtonsoft.Json;
 using Velranex.Core.Models.Language;
+using Velranex.RecursiveInput.Implementation.Helpers;
 using Velranex.RecursiveInput.Models.AbstractBases;
 using Velranex.RecursiveInput.Models.Containers;
 using Velranex.RecursiveInput.Models.InputComponents;
@@ -98,5 +101,20 @@ public class ContainerTests : FormTestBase
         Assert.Equal(["first", null], groups.Select(g => ((TextInputComponent)g[0]).Value));
         Assert.Null(((TextInputComponent)rows.Components[0]).Value);
         Assert.Equal("value < 5", ((NumberInputComponent)groups[1][1]).Validation.Logic);
+    }
+
+    [Fact]
+    public async Task DeletingTheFirstGroupLeavesTheNextGroupsValueOnScreen()
+    {
+        var rows = Group(1, 2, Field("name"));
+        var cut = Render<SchemaContainer>(p => p.Add(x => x.Schema, rows));
+        cut.Find("input").Input("Tom");
+        Buttons(cut, AddIcon).Single().Click();
+        cut.FindAll("input")[1].Input("Mia");
+
+        await Buttons(cut, DeleteOneIcon).First().ClickAsync(new());
+
+        Assert.Equal("Mia", cut.FindComponent<MudTextField<string>>().Instance.Text);
+        Assert.Equal("""{"rows":[{"name":"Mia"}]}""", JsonConvert.SerializeObject(SchemaJsonObjectConverter.CreateInstanceDataFromSchema(rows)));
     }
 }
