@@ -112,15 +112,20 @@ public class BackEndTests : FormTestBase
     public async Task FileFieldUploadsDownloadsAndDeletesAFile()
     {
         var file = new FileUploadComponent { Title = Text("Report"), Validation = new ComponentLogic { Logic = "value != null" } };
+        var second = new FileUploadComponent { Title = Text("Scan") };
         var (changes, reports) = (0, new List<bool>());
         var cut = Render<CascadingValue<int?>>(p => p
             .Add(x => x.Name, "FormInstanceId")
             .Add(x => x.Value, 7)
             .AddChildContent<SchemaContainer>(form => form
-                .Add(x => x.Schema, new ContainerComponent { Components = [file] })
+                .Add(x => x.Schema, new ContainerComponent { Components = [file, second] })
                 .Add(x => x.ValueChanged, () => changes++)
                 .Add(x => x.IsValidChanged, valid => reports.Add(valid))));
 
+        // Each field's upload button opens its own hidden input.
+        var inputIds = cut.FindAll("input[type=file]").Select(i => i.Id).ToList();
+        Assert.Equal(inputIds, cut.FindAll("label").Where(l => l.TextContent.Contains("Upload")).Select(l => l.GetAttribute("for")));
+        Assert.Equal(2, inputIds.Distinct().Count());
         cut.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromText("hello", "report.pdf", contentType: "application/pdf"));
         cut.WaitForAssertion(() => Assert.NotNull(file.Value));
         var id = (int)file.Value!;

@@ -50,6 +50,7 @@ public class ContainerTests : FormTestBase
             Components =
             [
                 new ContainerComponent { Title = Text("Person"), DisplayType = ContainerDisplayType.List, Components = [Field("name")] },
+                null!,
                 new ContainerComponent { Title = Text("Numbers"), DisplayType = ContainerDisplayType.Grid, ColumnCount = 3, Components = [Field("a"), Field("b"), Field("c")] }
             ]
         };

@@ -79,8 +79,11 @@ public class InputTests : FormTestBase
         var date = new DateTimeInputComponent { InputType = DateTimeInputType.Date, DefaultValue = at };
         var time = new DateTimeInputComponent { InputType = DateTimeInputType.Time, DefaultValue = at };
         var both = new DateTimeInputComponent { InputType = DateTimeInputType.DateTime, DefaultValue = at };
+        var seen = new List<object?>();
         Render<MudPopoverProvider>();
-        var cut = RenderForm(date, time, both);
+        var cut = Render<SchemaContainer>(p => p
+            .Add(x => x.Schema, new ContainerComponent { Components = [date, time, both] })
+            .Add(x => x.ValueChanged, () => seen.Add(both.Value)));
         Assert.Equal(at.Date, date.Value);
         Assert.Equal(at.TimeOfDay, time.Value);
         Assert.Equal(new DateTimeOffset(at), both.Value);
@@ -90,11 +93,15 @@ public class InputTests : FormTestBase
         cut.InvokeAsync(() => datePickers[0].Instance.DateChanged.InvokeAsync(new DateTime(2025, 2, 3)));
         cut.InvokeAsync(() => timePickers[0].Instance.TimeChanged.InvokeAsync(new TimeSpan(17, 45, 0)));
         cut.InvokeAsync(() => datePickers[1].Instance.DateChanged.InvokeAsync(new DateTime(2025, 2, 3)));
+        seen.Clear();
         cut.InvokeAsync(() => timePickers[1].Instance.TimeChanged.InvokeAsync(new TimeSpan(17, 45, 0)));
 
         Assert.Equal(new DateTime(2025, 2, 3), date.Value);
         Assert.Equal(new TimeSpan(17, 45, 0), time.Value);
         Assert.Equal(new DateTimeOffset(new DateTime(2025, 2, 3, 17, 45, 0)), both.Value);
+        // The host never sees the date and time field with its old time after the time is changed.
+        Assert.NotEmpty(seen);
+        Assert.All(seen, value => Assert.Equal(both.Value, value));
     }
 
     public static TheoryData<DateTimeInputType, object, DateTime?, TimeSpan?> StoredValues() => new()

@@ -19,7 +19,7 @@ public class ViewTests : FormTestBase
             CellValues = [[Text(""), Text("Morning"), Text("Evening")], [Text("Mon"), Text("1"), Text("2")], [Text("Tue"), Text("3")]]
         };
         var label = new LabelComponent { Title = Text("Read this"), Description = Text("before you start") };
-        var cut = Render<SchemaContainer>(p => p.Add(x => x.Schema, new ContainerComponent { Components = [label, table] }));
+        var cut = Render<SchemaContainer>(p => p.Add(x => x.Schema, new ContainerComponent { Components = [label, table, new TableComponent { ColumnHeader = true }] }));
 
         Assert.Contains("Read this", cut.Markup);
         Assert.Contains("before you start", cut.Markup);
@@ -37,7 +37,8 @@ public class ViewTests : FormTestBase
             Components =
             [
                 new ButtonInputComponent { Title = Text("New"), Function = ButtonFunction.NewMinorForm },
-                new ButtonInputComponent { Title = Text("Next"), Function = ButtonFunction.MoveToNextState, Enabled = new ComponentLogic { Logic = "1 > 2" } }
+                new ButtonInputComponent { Title = Text("Next"), Function = ButtonFunction.MoveToNextState, Enabled = new ComponentLogic { Logic = "1 > 2" } },
+                new ButtonInputComponent { Title = Text("Cancel"), Function = ButtonFunction.Cancel }
             ]
         };
         var cut = Render<SchemaContainer>(p => p
@@ -50,5 +51,6 @@ public class ViewTests : FormTestBase
         Assert.Equal([ButtonFunction.NewMinorForm], pressed);
         Assert.False(buttons[0].HasAttribute("disabled"));
         Assert.True(buttons[1].HasAttribute("disabled"));
+        Assert.Equal(["info", "success", "error"], buttons.Select(b => b.ClassList.Single(c => c.StartsWith("mud-button-filled-") && !c.Contains("size"))["mud-button-filled-".Length..]));
     }
 }

@@ -59,15 +59,15 @@ public class ActionButton : SchemaViewComponentBase<ButtonInputComponent>
 
 	private Color GetButtonColor()
 	{
-		// MoveToNextState is shown as Error and Cancel as Success; every other function, including
+		// MoveToNextState is shown as Success and Cancel as Error; every other function, including
 		// values not listed, falls back to Info.
 		return Component.Function switch
 		{
-			ButtonInputComponent.ButtonFunction.MoveToNextState => Color.Error,
+			ButtonInputComponent.ButtonFunction.MoveToNextState => Color.Success,
 			ButtonInputComponent.ButtonFunction.NextFromMinorFormList => Color.Info,
 			ButtonInputComponent.ButtonFunction.EditSelfAsMinorForm => Color.Info,
 			ButtonInputComponent.ButtonFunction.NewMinorForm => Color.Info,
-			ButtonInputComponent.ButtonFunction.Cancel => Color.Success,
+			ButtonInputComponent.ButtonFunction.Cancel => Color.Error,
 			_ => Color.Info
 		};
 	}

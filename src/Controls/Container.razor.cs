@@ -34,8 +34,8 @@ public class Container : SchemaViewComponentBase<ContainerComponent>
                 __builder.AddAttribute(1, "Elevation", (object)0);
                 __builder.AddAttribute(2, "ChildContent", (RenderFragment)(__builder2 =>
                 {
-                    // Null entries in the child list are skipped here and in the panel list, but
-                    // not in the tab or grid branches, which render every entry.
+                    // Null entries in the child list are skipped here, in the panel list and in the
+                    // tabs, but not in the grid branches, which give every entry a cell.
                     foreach (var component in Component.Components)
                     {
                         if (component != null)
@@ -108,7 +108,7 @@ public class Container : SchemaViewComponentBase<ContainerComponent>
                 __builder.AddAttribute(28, "KeepPanelsAlive", (object)true);
                 __builder.AddAttribute(29, "ChildContent", (RenderFragment)(__builder2 =>
                 {
-                    foreach (var component in Component.Components)
+                    foreach (var component in Component.Components.Where(c => c != null))
                     {
                         __builder2.OpenComponent<MudTabPanel>(30);
                         __builder2.AddAttribute(31, "TabContent", (RenderFragment)(__builder3 =>

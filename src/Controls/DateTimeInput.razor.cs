@@ -193,10 +193,11 @@ public class DateTimeInput : SchemaInputComponentBase<DateTimeInputComponent>
             case DateTimeInputType.DateTime:
                 if (tempDateValue != null)
                 {
-                    // For DateTime, only tempDateValue is used, so the value is null whenever the
-                    // date is cleared, whatever the time part holds. The offset comes from the
-                    // DateTime's Kind, which is the local offset for unspecified or local values.
-                    value = new DateTimeOffset(tempDateValue.Value);
+                    // For DateTime, the date part's day is joined with the time part, so the value
+                    // is null whenever the date is cleared, whatever the time part holds. The
+                    // offset comes from the DateTime's Kind, which is the local offset for
+                    // unspecified or local values.
+                    value = new DateTimeOffset(tempDateValue.Value.Date + (tempTimeValue ?? TimeSpan.Zero));
                 }
 
                 break;

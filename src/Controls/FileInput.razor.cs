@@ -22,6 +22,11 @@ public class FileInput : SchemaInputComponentBase<FileUploadComponent>
 {
     private const string DEFAULT_FILE_NAME = "Register_File_From_Server";
     /// <summary>
+    /// The hidden native input's id, unique to this field, so its upload button opens this field's
+    /// input even when the form holds several file fields.
+    /// </summary>
+    private readonly string fileInputId = $"fileInput-{Guid.NewGuid():N}";
+    /// <summary>
     /// Cascaded from the enclosing form; while it is null no attachment can be tied to an instance,
     /// so only a "no file selected" text is shown.
     /// </summary>
@@ -67,7 +72,7 @@ public class FileInput : SchemaInputComponentBase<FileUploadComponent>
                             // The native input is hidden and opened through the label-tagged
                             // button below, whose "for" must match this "id".
                             item.OpenComponent<InputFile>(12);
-                            item.AddAttribute(13, "id", "fileInput");
+                            item.AddAttribute(13, "id", fileInputId);
                             item.AddAttribute(14, "OnChange", EventCallback.Factory.Create<InputFileChangeEventArgs>(this, UploadFile));
                             item.AddAttribute(15, "hidden", true);
                             item.CloseComponent();
@@ -78,7 +83,7 @@ public class FileInput : SchemaInputComponentBase<FileUploadComponent>
                             item.AddAttribute(20, "Variant", Variant.Filled);
                             item.AddAttribute(21, "Color", Color.Info);
                             item.AddAttribute(22, "StartIcon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19.35 10.04C18.67 6.59 15.64 4 12 4 9.11 4 6.6 5.64 5.35 8.04 2.34 8.36 0 10.91 0 14c0 3.31 2.69 6 6 6h13c2.76 0 5-2.24 5-5 0-2.64-2.05-4.78-4.65-4.96zM14 13v4h-4v-4H7l5-5 5 5h-3z\"/>");
-                            item.AddAttribute(23, "for", "fileInput");
+                            item.AddAttribute(23, "for", fileInputId);
                             item.AddAttribute(24, "ChildContent", (RenderFragment)(b => b.AddContent(25, localization.GetString<CoreLanguageModel>(x => x.General.UploadFile))));
                             item.CloseComponent();
                         }));
@@ -171,7 +176,7 @@ public class FileInput : SchemaInputComponentBase<FileUploadComponent>
 
         // OpenReadStream throws once more than 512000 bytes (500 KiB) are read, so larger files
         // fail while the service reads them.
-        var stream = e.File.OpenReadStream(maxAllowedSize: 512000);
+        await using var stream = e.File.OpenReadStream(maxAllowedSize: 512000);
         var contentType = e.File.ContentType;
 
         var (attachmentId, isOk)

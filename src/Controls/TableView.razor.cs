@@ -51,9 +51,8 @@ namespace Velranex.RecursiveInput.Views.Controls
                 bool isFirstCell = true;
                 builder.OpenElement(0, "thead");
                 builder.OpenElement(1, "tr");
-                // This indexes the first row, so ColumnHeader needs at least one row in
-                // CellValues.
-                foreach (var header in Component.CellValues[0])
+                // With no rows in CellValues the header row stays empty.
+                foreach (var header in Component.CellValues.FirstOrDefault() ?? new())
                 {
                     builder.OpenElement(2, "th");
                     // When RowHeader is also set, the header cell above the row-header column
