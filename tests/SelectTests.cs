@@ -77,6 +77,20 @@ public class SelectTests : FormTestBase
     }
 
     [Fact]
+    public void PresetValueNotAmongTheItemsIsKept()
+    {
+        var list = Select("list", SelectableComponentDisplayType.ListBox);
+        var radio = Select("radio", SelectableComponentDisplayType.RadioButton);
+        var loading = new LocalSelectableComponent { VariableName = "loading", DisplayType = SelectableComponentDisplayType.RadioButton, Value = "a" };
+        list.Value = radio.Value = "from an earlier list";
+
+        var cut = Render<SchemaContainer>(p => p.Add(x => x.Schema, new ContainerComponent { Components = [list, radio, loading] }));
+
+        Assert.Equal(3, cut.FindAll("input[type=radio]").Count);
+        Assert.Equal(["from an earlier list", "from an earlier list", "a"], new[] { list.Value, radio.Value, loading.Value });
+    }
+
+    [Fact]
     public void ChoiceWhoseItemBecomesDisabledIsDropped()
     {
         var allow = new SwitchInputComponent { VariableName = "allow", DefaultValue = true };

@@ -153,7 +153,7 @@ public class CheckboxSelect<T> : SelectableInputComponentBase<T>
         return values.Contains(itemValue);
     }
 
-    private void ChangedCheckedValues(bool isChecked, T item)
+    private async Task ChangedCheckedValues(bool isChecked, T item)
     {
         // Mutates the caller's list in place rather than copying it; the direct cast throws if
         // Value is not a List<object>.
@@ -168,7 +168,8 @@ public class CheckboxSelect<T> : SelectableInputComponentBase<T>
         // An emptied list is reported as null, so "nothing selected" is always null, never an
         // empty list. Example: unchecking the last of one value sends null.
         Value = values.Any() ? values : null;
-        // Not awaited; the parent handler runs without this method waiting for it.
-        ValueChanged.InvokeAsync(Value);
+        // Awaited, so an exception from the parent's handler reaches a user's click; the call
+        // from rendering does not wait for it.
+        await ValueChanged.InvokeAsync(Value);
     }
 }

@@ -132,29 +132,32 @@ public class ListBoxSingleSelect<T> : SelectableInputComponentBase<T>
     }
 
     /// <summary>
-    /// Clears a selection whose item became disabled or hidden. Only the local Value is reset;
-    /// ValueChanged is not raised, so the parent keeps the old value.
+    /// Clears a selection whose item became disabled or hidden, and raises ValueChanged so the
+    /// parent drops the old value too.
     /// </summary>
     protected override void OnParametersSet()
     {
         base.OnParametersSet();
 
         // Skipped while Items is empty, e.g. during loading, so a preset Value survives until
-        // items arrive; then GetItemByValue throws if that value is not among them.
+        // items arrive; a value that is not among them is kept as well.
         if (Value != null && Items.Count > 0)
         {
             var item = GetItemByValue(Value);
-            if (ItemDisabledSelector(item) || !ItemVisibleSelector(item))
+            if (item is not null && (ItemDisabledSelector(item) || !ItemVisibleSelector(item)))
+            {
                 Value = null;
+                ValueChanged.InvokeAsync(Value);
+            }
         }
     }
 
     /// <summary>
-    /// Not awaited; the parent is notified without waiting for its handler.
+    /// Awaited, so an exception from the parent's handler reaches the caller.
     /// </summary>
-    private void ChangedOption(object value)
+    private async Task ChangedOption(object value)
     {
         Value = value;
-        ValueChanged.InvokeAsync(Value);
+        await ValueChanged.InvokeAsync(Value);
     }
 }

@@ -18,8 +18,9 @@ public partial class RadioButtonSelect<T> : SelectableInputComponentBase<T>
 
 
     /// <summary>
-    /// A preset value that rules now disable or hide is cleared, so the group never shows an
-    /// unselectable option as chosen.
+    /// A preset value that rules now disable or hide is cleared, and the parent is told, so the
+    /// group never shows or keeps an unselectable option as chosen. A value not among the items,
+    /// for example while they load, is kept.
     /// </summary>
     protected override void OnParametersSet()
     {
@@ -27,16 +28,18 @@ public partial class RadioButtonSelect<T> : SelectableInputComponentBase<T>
         if (this.Value is not null)
         {
             var selectedItem = this.GetItemByValue(this.Value);
-            if (ItemDisabledSelector(selectedItem) || ItemVisibleSelector(selectedItem) is false)
+            if (selectedItem is not null && (ItemDisabledSelector(selectedItem) || ItemVisibleSelector(selectedItem) is false))
+            {
                 this.Value = null;
+                ValueChanged.InvokeAsync(Value);
+            }
         }
     }
 
-    private void ChangedOption(object? value)
+    private async Task ChangedOption(object? value)
     {
         this.Value = value;
-        // This is not awaited, so the parent may still be handling the change when this method
-        // returns.
-        ValueChanged.InvokeAsync(Value);
+        // Awaited, so an exception from the parent's handler reaches the caller.
+        await ValueChanged.InvokeAsync(Value);
     }
 }

@@ -89,5 +89,5 @@ public class SelectableInputComponentBase<T> : ClinSysComponentBase
     /// </summary>
     /// <param name="value"></param>
     /// <returns></returns>
-    protected T GetItemByValue(object value) => Items.Single(i => ItemsValueSelector(i).Equals(value));
+    protected T GetItemByValue(object value) => Items.SingleOrDefault(i => ItemsValueSelector(i).Equals(value));
 }
