@@ -82,7 +82,7 @@ public class FileInput : SchemaInputComponentBase<FileUploadComponent>
                             item.AddAttribute(19, "Class", "my-1 mr-2");
                             item.AddAttribute(20, "Variant", Variant.Filled);
                             item.AddAttribute(21, "Color", Color.Info);
-                            item.AddAttribute(22, "StartIcon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19.35 10.04C18.67 6.59 15.64 4 12 4 9.11 4 6.6 5.64 5.35 8.04 2.34 8.36 0 10.91 0 14c0 3.31 2.69 6 6 6h13c2.76 0 5-2.24 5-5 0-2.64-2.05-4.78-4.65-4.96zM14 13v4h-4v-4H7l5-5 5 5h-3z\"/>");
+                            item.AddAttribute(22, "StartIcon", Icons.Material.Filled.CloudUpload);
                             item.AddAttribute(23, "for", fileInputId);
                             item.AddAttribute(24, "ChildContent", (RenderFragment)(b => b.AddContent(25, localization.GetString<CoreLanguageModel>(x => x.General.UploadFile))));
                             item.CloseComponent();
@@ -101,7 +101,7 @@ public class FileInput : SchemaInputComponentBase<FileUploadComponent>
                         item.AddAttribute(31, "Class", "my-1 mr-2");
                         item.AddAttribute(32, "Variant", Variant.Filled);
                         item.AddAttribute(33, "Color", Color.Success);
-                        item.AddAttribute(34, "StartIcon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19.35 10.04C18.67 6.59 15.64 4 12 4 9.11 4 6.6 5.64 5.35 8.04 2.34 8.36 0 10.91 0 14c0 3.31 2.69 6 6 6h13c2.76 0 5-2.24 5-5 0-2.64-2.05-4.78-4.65-4.96zM17 13l-5 5-5-5h3V9h4v4h3z\"/>");
+                        item.AddAttribute(34, "StartIcon", Icons.Material.Filled.CloudDownload);
                         item.AddAttribute(35, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, DowloadFileByAttachmentId));
                         item.AddAttribute(36, "ChildContent", (RenderFragment)(b => b.AddContent(37, localization.GetString<CoreLanguageModel>(x => x.General.Download))));
                         item.CloseComponent();
@@ -119,7 +119,7 @@ public class FileInput : SchemaInputComponentBase<FileUploadComponent>
                             item.AddAttribute(43, "Class", "my-1");
                             item.AddAttribute(44, "Variant", Variant.Filled);
                             item.AddAttribute(45, "Color", Color.Error);
-                            item.AddAttribute(46, "StartIcon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19.35 10.04C18.67 6.59 15.64 4 12 4c-1.48 0-2.85.43-4.01 1.17l1.46 1.46C10.21 6.23 11.08 6 12 6c3.04 0 5.5 2.46 5.5 5.5v.5H19c1.66 0 3 1.34 3 3 0 1.13-.64 2.11-1.56 2.62l1.45 1.45C23.16 18.16 24 16.68 24 15c0-2.64-2.05-4.78-4.65-4.96zM3 5.27l2.75 2.74C2.56 8.15 0 10.77 0 14c0 3.31 2.69 6 6 6h11.73l2 2L21 20.73 4.27 4 3 5.27zM7.73 10l8 8H6c-2.21 0-4-1.79-4-4s1.79-4 4-4h1.73z\"/>");
+                            item.AddAttribute(46, "StartIcon", Icons.Material.Filled.CloudOff);
                             item.AddAttribute(47, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, DeleteFile));
                             item.AddAttribute(48, "ChildContent", (RenderFragment)(b => b.AddContent(49, localization.GetString<CoreLanguageModel>(x => x.General.Delete))));
                             item.CloseComponent();

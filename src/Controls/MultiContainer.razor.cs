@@ -12,10 +12,10 @@ namespace Velranex.RecursiveInput.Views.Controls;
 
 public partial class MultiContainer : SchemaViewComponentBase<MultiContainerComponent>
 {
-    private const string AddElementIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M4 6H2v14c0 1.1.9 2 2 2h14v-2H4V6zm16-4H8c-1.1 0-2 .9-2 2v12c0 1.1.9 2 2 2h12c1.1 0 2-.9 2-2V4c0-1.1-.9-2-2-2zm-1 9h-4v4h-2v-4H9V9h4V5h2v4h4v2z\"/>";
-    private const string DeleteAllIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M15 16h4v2h-4zm0-8h7v2h-7zm0 4h6v2h-6zM3 18c0 1.1.9 2 2 2h6c1.1 0 2-.9 2-2V8H3v10zM14 5h-3l-1-1H6L5 5H2v2h12z\"/>";
-    private const string DeleteSingleIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M6 19c0 1.1.9 2 2 2h8c1.1 0 2-.9 2-2V7H6v12zM19 4h-3.5l-1-1h-5l-1 1H5v2h14V4z\"/>";
-    private const string AddFirstElementIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19 13h-6v6h-2v-6H5v-2h6V5h2v6h6v2z\"/>";
+    private const string AddElementIcon = Icons.Material.Filled.LibraryAdd;
+    private const string DeleteAllIcon = Icons.Material.Filled.DeleteSweep;
+    private const string DeleteSingleIcon = Icons.Material.Filled.Delete;
+    private const string AddFirstElementIcon = Icons.Material.Filled.Add;
 
     [Inject]
     private ILocalizationService localization { get; set; } = default!;
