@@ -22,7 +22,7 @@ public class DateTimeInput : SchemaInputComponentBase<DateTimeInputComponent>
         {
             // Titles longer than 24 characters are shown as text above the picker, and the
             // picker's own label is left empty, so a long title is not cut off inside the field.
-            if (Label.Length > 24)
+            if (Label.Length > MAX_LABEL_LENGTH)
             {
                 __builder.OpenComponent<MudText>(0);
                 __builder.AddAttribute(1, "Class", "mt-3");
@@ -42,7 +42,7 @@ public class DateTimeInput : SchemaInputComponentBase<DateTimeInputComponent>
             // A disabled field makes the picker read-only; it stays visible.
             __builder.AddAttribute(13, "ReadOnly", (object)this.Disabled);
             __builder.AddAttribute(14, "HelperText", (object)localization.GetStringOrDefault(Component.Description, ""));
-            __builder.AddAttribute(15, "LabelText", (object)(this.Label.Length <= 24 ? this.Label : string.Empty));
+            __builder.AddAttribute(15, "LabelText", (object)(this.Label.Length <= MAX_LABEL_LENGTH ? this.Label : string.Empty));
             __builder.CloseComponent();
         }
     }

@@ -56,11 +56,10 @@ namespace Velranex.RecursiveInput.Views.Controls
 
             if (this.Component.DisplayType == SelectableComponentDisplayType.ListBox)
             {
-                // A title longer than 24 characters is drawn as a separate text line above the
-                // list box, and the list box then gets an empty Title; both checks use the same
-                // limit of 24, so they must change together. Example: a 30-character label is
-                // shown once as text, never as the list box title.
-                if (this.Label.Length > 24)
+                // A title longer than MAX_LABEL_LENGTH (24) characters is drawn as a separate text
+                // line above the list box, and the list box then gets an empty Title. Example: a
+                // 30-character label is shown once as text, never as the list box title.
+                if (this.Label.Length > MAX_LABEL_LENGTH)
                 {
                     builder.OpenComponent<MudText>(4);
                     builder.AddAttribute(5, "ChildContent", (RenderFragment)(childBuilder =>
@@ -92,7 +91,7 @@ namespace Velranex.RecursiveInput.Views.Controls
 
                 builder.OpenComponent<ListBoxSingleSelect<SelectableItem>>(19);
                 // Mirrors the length check above so that a long label is not shown twice.
-                builder.AddAttribute(20, "Title", this.Label.Length <= 24 ? this.Label : String.Empty);
+                builder.AddAttribute(20, "Title", this.Label.Length <= MAX_LABEL_LENGTH ? this.Label : String.Empty);
                 builder.AddAttribute(21, "Items", this.Component.Items);
                 builder.AddAttribute(22, "ItemsLabelSelector", new Func<SelectableItem, string>(x => localization.GetString(x.Label)));
                 builder.AddAttribute(23, "ItemsValueSelector", new Func<SelectableItem, object>(x => x.Value));

@@ -45,7 +45,7 @@ public class RemoteDropdownSelect : SchemaInputComponentBase<RemoteSelectableCom
     {
         // Titles longer than 24 characters are shown as separate text above the field and the
         // field label is left empty, so the label is never shown twice.
-        if (Label.Length > 24)
+        if (Label.Length > MAX_LABEL_LENGTH)
         {
             __builder.OpenComponent<MudText>(0);
             __builder.AddAttribute(1, "ChildContent", (RenderFragment)(__builder2 =>
@@ -57,7 +57,7 @@ public class RemoteDropdownSelect : SchemaInputComponentBase<RemoteSelectableCom
         __builder.OpenComponent<Autocomplete<object, EntityBase>>(3);
         __builder.AddAttribute(4, "Variant", Variant.Outlined);
         __builder.AddAttribute(5, "Margin", Margin.Dense);
-        __builder.AddAttribute(6, "Label", Label.Length <= 24 ? Label : string.Empty);
+        __builder.AddAttribute(6, "Label", Label.Length <= MAX_LABEL_LENGTH ? Label : string.Empty);
         __builder.AddAttribute(7, "HelperText", localization.GetStringOrDefault(Component.Description, string.Empty));
         __builder.AddAttribute(8, "Error", ValidationError);
         __builder.AddAttribute(9, "ErrorText", ErrorText);
