@@ -102,7 +102,7 @@ public class FileInput : SchemaInputComponentBase<FileUploadComponent>
                         item.AddAttribute(32, "Variant", Variant.Filled);
                         item.AddAttribute(33, "Color", Color.Success);
                         item.AddAttribute(34, "StartIcon", Icons.Material.Filled.CloudDownload);
-                        item.AddAttribute(35, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, DowloadFileByAttachmentId));
+                        item.AddAttribute(35, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, DownloadFileByAttachmentId));
                         item.AddAttribute(36, "ChildContent", (RenderFragment)(b => b.AddContent(37, localization.GetString<CoreLanguageModel>(x => x.General.Download))));
                         item.CloseComponent();
                     }));
@@ -148,7 +148,7 @@ public class FileInput : SchemaInputComponentBase<FileUploadComponent>
     /// Only runs when a value exists; a null stream from the service means nothing is sent to the
     /// browser.
     /// </summary>
-    private async Task DowloadFileByAttachmentId()
+    private async Task DownloadFileByAttachmentId()
     {
         if (Component.Value != null)
         {

@@ -30,7 +30,7 @@ public class ImageView : SchemaViewComponentBase<ImageComponent>
     /// Per-instance element id so several image views on one page do not overwrite each other's
     /// pictures.
     /// </summary>
-    private readonly string REGISTER_IMAGE_ELEMENT_ID = $"register-image-view_{Guid.NewGuid():N}";
+    private readonly string imageElementId = $"register-image-view_{Guid.NewGuid():N}";
 
     [Inject] private IJavaScriptService jsService { get; set; }
     [Inject] private PopupService popupService { get; set; }
@@ -62,7 +62,7 @@ public class ImageView : SchemaViewComponentBase<ImageComponent>
             builder.OpenComponent<MudImage>(10);
             builder.AddAttribute(11, "Class", "rounded-lg d-block");
             builder.AddAttribute(12, "Fluid", true);
-            builder.AddAttribute(13, "id", REGISTER_IMAGE_ELEMENT_ID);
+            builder.AddAttribute(13, "id", imageElementId);
             builder.CloseComponent();
         }
     }
@@ -92,7 +92,7 @@ public class ImageView : SchemaViewComponentBase<ImageComponent>
                 if (Component.SourcePath != previousSourcePath)
                 {
                     previousSourcePath = Component.SourcePath;
-                    await DowloadImageFromAttachment();
+                    await DownloadImageFromAttachment();
                     shouldRender = true;
                 }
                 else
@@ -110,7 +110,7 @@ public class ImageView : SchemaViewComponentBase<ImageComponent>
         }
     }
 
-    private async Task DowloadImageFromAttachment()
+    private async Task DownloadImageFromAttachment()
     {
         // int.Parse throws if SourcePath is not an integer.
         var (imageStream, imageMimeType) = await attachmentService.DownloadFile(int.Parse(Component.SourcePath));
@@ -126,7 +126,7 @@ public class ImageView : SchemaViewComponentBase<ImageComponent>
     {
         if (imageStream.Length > 0 && !string.IsNullOrEmpty(imageMimeType))
         {
-            await jsService.SetImageFromStream(REGISTER_IMAGE_ELEMENT_ID, imageStream, imageMimeType);
+            await jsService.SetImageFromStream(imageElementId, imageStream, imageMimeType);
         }
     }
 }
