@@ -153,9 +153,9 @@ public class Container : SchemaViewComponentBase<ContainerComponent>
                     {
                         __builder2.OpenComponent<MudItem>(50);
                         // MudBlazor's grid has 12 columns, so xs is the width of each cell;
-                        // GetColumnCount turns the wanted number of columns per row into that
+                        // GetCellWidth turns the wanted number of columns per row into that
                         // width.
-                        __builder2.AddAttribute(51, "xs", (object)GetColumnCount(Component.ColumnCount));
+                        __builder2.AddAttribute(51, "xs", (object)GetCellWidth(Component.ColumnCount));
                         __builder2.AddAttribute(52, "ChildContent", (RenderFragment)(__builder3 =>
                         {
                             __builder3.OpenComponent<ChildSchemaComponentRenderer>(53);
@@ -208,7 +208,7 @@ public class Container : SchemaViewComponentBase<ContainerComponent>
                                 foreach (var component in Component.Components)
                                 {
                                     __builder4.OpenComponent<MudItem>(77);
-                                    __builder4.AddAttribute(78, "xs", (object)GetColumnCount(Component.ColumnCount));
+                                    __builder4.AddAttribute(78, "xs", (object)GetCellWidth(Component.ColumnCount));
                                     __builder4.AddAttribute(79, "ChildContent", (RenderFragment)(__builder5 =>
                                     {
                                         __builder5.OpenComponent<ChildSchemaComponentRenderer>(80);
@@ -239,7 +239,7 @@ public class Container : SchemaViewComponentBase<ContainerComponent>
                         foreach (var component in Component.Components)
                         {
                             __builder2.OpenComponent<MudItem>(87);
-                            __builder2.AddAttribute(88, "xs", (object)GetColumnCount(Component.ColumnCount));
+                            __builder2.AddAttribute(88, "xs", (object)GetCellWidth(Component.ColumnCount));
                             __builder2.AddAttribute(89, "ChildContent", (RenderFragment)(__builder3 =>
                             {
                                 __builder3.OpenComponent<ChildSchemaComponentRenderer>(90);
@@ -263,15 +263,15 @@ public class Container : SchemaViewComponentBase<ContainerComponent>
     /// 5 gives 2 with part of the row left empty, 7 to 12 give 1. Null, zero, negative or more than
     /// 12 give 12, one column per row.
     /// </summary>
-    private int GetColumnCount(int? columnCount)
+    private int GetCellWidth(int? columnCount)
     {
-        var col = 12;
+        var width = 12;
         if (columnCount != null && columnCount > 0 && columnCount < 13)
         {
-            col = col / columnCount.Value;
+            width = width / columnCount.Value;
         }
 
-        return col;
+        return width;
     }
 
     [Inject] private Core.Interfaces.Services.ILocalizationService localization { get; set; } = default!;

@@ -92,16 +92,16 @@ public partial class MultiContainer : SchemaViewComponentBase<MultiContainerComp
         await Task.Yield();
         await ContainerElementsDeleted.InvokeAsync();
     }
-    private int GetColumnCount(int? columnCount)
+    private int GetCellWidth(int? columnCount)
     {
-        int columns = 12;
+        int width = 12;
         if (columnCount is not null && columnCount > 0 && columnCount < 13)
         {
             // MudBlazor's grid has 12 units per row, so 3 columns gives 12 / 3 = 4 units per item;
             // values outside 1–12 keep each item full width.
-            columns = columns / (int)columnCount;
+            width = width / (int)columnCount;
         }
-        return columns;
+        return width;
     }
 
 
