@@ -75,12 +75,12 @@ public class ChildSchemaComponentRenderer : ComponentBase
             __builder.AddAttribute(10, "Component", tic);
             __builder.CloseComponent();
         }
-        else if (Model is TableComponent tc2)
+        else if (Model is TableComponent tc)
         {
             __builder.OpenComponent<TableView>(11);
             // Tables, labels, images and file inputs get no value or validity callback here. Their
             // changes do not reach the parent through this renderer.
-            __builder.AddAttribute(12, "Component", tc2);
+            __builder.AddAttribute(12, "Component", tc);
             __builder.CloseComponent();
         }
         else if (Model is SwitchInputComponent sic)
@@ -99,12 +99,12 @@ public class ChildSchemaComponentRenderer : ComponentBase
             __builder.AddAttribute(20, "Component", spc);
             __builder.CloseComponent();
         }
-        else if (Model is SliderInputComponent sic2)
+        else if (Model is SliderInputComponent slic)
         {
             __builder.OpenComponent<SliderInput>(21);
             __builder.AddAttribute(22, "ValueChanged", EventCallback.Factory.Create<object>(this, ParentRenderer.InputValueChanged));
             __builder.AddAttribute(23, "IsValidChanged", EventCallback.Factory.Create<bool>(this, ParentRenderer.OnIsValidChanged));
-            __builder.AddAttribute(24, "Component", sic2);
+            __builder.AddAttribute(24, "Component", slic);
             __builder.CloseComponent();
         }
         else if (Model is RemoteSelectableComponent rsc)
@@ -159,13 +159,13 @@ public class ChildSchemaComponentRenderer : ComponentBase
             __builder.AddAttribute(46, "Component", dtic);
             __builder.CloseComponent();
         }
-        else if (Model is ButtonInputComponent bic2)
+        else if (Model is ButtonInputComponent bic)
         {
             __builder.OpenComponent<ActionButton>(47);
             // The pressed button's ButtonFunction is forwarded unchanged. The parent decides what
             // the press does.
             __builder.AddAttribute(48, "ButtonPressed", EventCallback.Factory.Create<ButtonInputComponent.ButtonFunction>(this, ParentRenderer.ButtonPressed));
-            __builder.AddAttribute(49, "Component", bic2);
+            __builder.AddAttribute(49, "Component", bic);
             __builder.CloseComponent();
         }
     }
