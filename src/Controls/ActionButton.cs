@@ -26,8 +26,8 @@ public class ActionButton : SchemaViewComponentBase<ButtonInputComponent>
 		if (!Disabled && EvaluatedAsVisible)
 		{
 			__builder.OpenComponent<MudStack>(0);
-			__builder.AddAttribute(1, "AlignItems", (AlignItems?)AlignItems.Stretch);
-			__builder.AddAttribute(2, "Justify", (Justify?)Justify.Center);
+			__builder.AddAttribute(1, "AlignItems", AlignItems.Stretch);
+			__builder.AddAttribute(2, "Justify", Justify.Center);
 			__builder.AddAttribute(3, "ChildContent", (RenderFragment)(__builder2 =>
 			{
 				__builder2.OpenComponent<MudButton>(4);

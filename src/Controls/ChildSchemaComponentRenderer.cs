@@ -50,7 +50,7 @@ public class ChildSchemaComponentRenderer : ComponentBase
             // The callbacks are bound through ParentRenderer. Any branch that wires a callback
             // depends on the enclosing renderer cascading itself; without it, building the
             // delegate fails before the control opens.
-            __builder.AddAttribute(1, "ContainerElementsDeleted", EventCallback.Factory.Create(this, new Action(ParentRenderer.MultiContainerElementsDeleted)));
+            __builder.AddAttribute(1, "ContainerElementsDeleted", EventCallback.Factory.Create(this, ParentRenderer.MultiContainerElementsDeleted));
             // Added container elements are reported as an ordinary value change, while deletions
             // have their own handler on the parent.
             __builder.AddAttribute(2, "ContainerElementsAdded", EventCallback.Factory.Create(this, ParentRenderer.InputValueChanged));
@@ -61,7 +61,7 @@ public class ChildSchemaComponentRenderer : ComponentBase
         {
             __builder.OpenComponent<Container>(4);
             // Only nested containers receive this flag. Other controls do not see it.
-            __builder.AddAttribute(5, "IsInTabOrRootContainer", (object)IsInTabOrRootContainer);
+            __builder.AddAttribute(5, "IsInTabOrRootContainer", IsInTabOrRootContainer);
             __builder.AddAttribute(6, "Component", cc);
             __builder.CloseComponent();
         }

@@ -31,7 +31,7 @@ public class Container : SchemaViewComponentBase<ContainerComponent>
             if (Component.DisplayType == ContainerDisplayType.List && IsInTabOrRootContainer)
             {
                 __builder.OpenComponent<MudPaper>(0);
-                __builder.AddAttribute(1, "Elevation", (object)0);
+                __builder.AddAttribute(1, "Elevation", 0);
                 __builder.AddAttribute(2, "ChildContent", (RenderFragment)(__builder2 =>
                 {
                     // Null entries in the child list are skipped here, in the panel list and in the
@@ -41,11 +41,11 @@ public class Container : SchemaViewComponentBase<ContainerComponent>
                         if (component != null)
                         {
                             __builder2.OpenComponent<ChildSchemaComponentRenderer>(3);
-                            __builder2.AddAttribute(4, "Model", (object)component);
+                            __builder2.AddAttribute(4, "Model", component);
                             // Children are marked as not in a tab or root container, so nested
                             // lists and grids below this one render inside their own titled
                             // panels.
-                            __builder2.AddAttribute(5, "IsInTabOrRootContainer", (object)false);
+                            __builder2.AddAttribute(5, "IsInTabOrRootContainer", false);
                             __builder2.CloseComponent();
                         }
                     }
@@ -63,8 +63,8 @@ public class Container : SchemaViewComponentBase<ContainerComponent>
                 __builder.AddAttribute(8, "ChildContent", (RenderFragment)(__builder2 =>
                 {
                     __builder2.OpenComponent<MudExpansionPanel>(9);
-                __builder2.AddAttribute(10, "Expanded", (bool)true);
-                __builder2.AddAttribute(11, "Dense", (bool)true);
+                __builder2.AddAttribute(10, "Expanded", true);
+                __builder2.AddAttribute(11, "Dense", true);
                     __builder2.AddAttribute(12, "TitleContent", (RenderFragment)(__builder3 =>
                     {
                         __builder3.OpenComponent<MudText>(13);
@@ -85,8 +85,8 @@ public class Container : SchemaViewComponentBase<ContainerComponent>
                             if (component != null)
                             {
                                 __builder3.OpenComponent<ChildSchemaComponentRenderer>(23);
-                                __builder3.AddAttribute(24, "Model", (object)component);
-                                __builder3.AddAttribute(25, "IsInTabOrRootContainer", (object)false);
+                                __builder3.AddAttribute(24, "Model", component);
+                                __builder3.AddAttribute(25, "IsInTabOrRootContainer", false);
                                 __builder3.CloseComponent();
                             }
                         }
@@ -102,10 +102,10 @@ public class Container : SchemaViewComponentBase<ContainerComponent>
                 // Each child becomes one tab that takes its header from that child's own title and
                 // description, not from this container's.
                 __builder.OpenComponent<MudTabs>(26);
-                __builder.AddAttribute(27, "Color", (object)Color.Primary);
+                __builder.AddAttribute(27, "Color", Color.Primary);
                 // KeepPanelsAlive keeps hidden tabs rendered, so the inputs in them keep their
                 // state when the user switches tabs.
-                __builder.AddAttribute(28, "KeepPanelsAlive", (object)true);
+                __builder.AddAttribute(28, "KeepPanelsAlive", true);
                 __builder.AddAttribute(29, "ChildContent", (RenderFragment)(__builder2 =>
                 {
                     foreach (var component in Component.Components.Where(c => c != null))
@@ -129,10 +129,10 @@ public class Container : SchemaViewComponentBase<ContainerComponent>
                         __builder2.AddAttribute(42, "ChildContent", (RenderFragment)(__builder3 =>
                         {
                             __builder3.OpenComponent<ChildSchemaComponentRenderer>(43);
-                            __builder3.AddAttribute(44, "Model", (object)component);
+                            __builder3.AddAttribute(44, "Model", component);
                             // Tab content counts as a root, so a list child fills the tab flat
                             // instead of nesting a panel directly under the tab header.
-                            __builder3.AddAttribute(45, "IsInTabOrRootContainer", (object)true);
+                            __builder3.AddAttribute(45, "IsInTabOrRootContainer", true);
                             __builder3.CloseComponent();
                         }
                         ));
@@ -145,8 +145,8 @@ public class Container : SchemaViewComponentBase<ContainerComponent>
             else if (Component.DisplayType == ContainerDisplayType.Grid && IsInTabOrRootContainer)
             {
                 __builder.OpenComponent<MudGrid>(46);
-                __builder.AddAttribute(47, "Justify", (object)Justify.SpaceBetween);
-                __builder.AddAttribute(48, "Spacing", (object)1);
+                __builder.AddAttribute(47, "Justify", Justify.SpaceBetween);
+                __builder.AddAttribute(48, "Spacing", 1);
                 __builder.AddAttribute(49, "ChildContent", (RenderFragment)(__builder2 =>
                 {
                     foreach (var component in Component.Components)
@@ -155,14 +155,14 @@ public class Container : SchemaViewComponentBase<ContainerComponent>
                         // MudBlazor's grid has 12 columns, so xs is the width of each cell;
                         // GetCellWidth turns the wanted number of columns per row into that
                         // width.
-                        __builder2.AddAttribute(51, "xs", (object)GetCellWidth(Component.ColumnCount));
+                        __builder2.AddAttribute(51, "xs", GetCellWidth(Component.ColumnCount));
                         __builder2.AddAttribute(52, "ChildContent", (RenderFragment)(__builder3 =>
                         {
                             __builder3.OpenComponent<ChildSchemaComponentRenderer>(53);
-                            __builder3.AddAttribute(54, "Model", (object)component);
+                            __builder3.AddAttribute(54, "Model", component);
                             // Grid cells are marked as roots, so a list inside a cell renders flat
                             // and does not add another panel.
-                            __builder3.AddAttribute(55, "IsInTabOrRootContainer", (object)true);
+                            __builder3.AddAttribute(55, "IsInTabOrRootContainer", true);
                             __builder3.CloseComponent();
                         }
                         ));
@@ -183,8 +183,8 @@ public class Container : SchemaViewComponentBase<ContainerComponent>
                     __builder.AddAttribute(58, "ChildContent", (RenderFragment)(__builder2 =>
                     {
                         __builder2.OpenComponent<MudExpansionPanel>(59);
-                    __builder2.AddAttribute(60, "Expanded", (bool)true);
-                    __builder2.AddAttribute(61, "Dense", (bool)true);
+                    __builder2.AddAttribute(60, "Expanded", true);
+                    __builder2.AddAttribute(61, "Dense", true);
                         __builder2.AddAttribute(62, "TitleContent", (RenderFragment)(__builder3 =>
                         {
                             __builder3.OpenComponent<MudText>(63);
@@ -201,19 +201,19 @@ public class Container : SchemaViewComponentBase<ContainerComponent>
                         __builder2.AddAttribute(72, "ChildContent", (RenderFragment)(__builder3 =>
                         {
                             __builder3.OpenComponent<MudGrid>(73);
-                            __builder3.AddAttribute(74, "Justify", (object)Justify.SpaceBetween);
-                            __builder3.AddAttribute(75, "Spacing", (object)1);
+                            __builder3.AddAttribute(74, "Justify", Justify.SpaceBetween);
+                            __builder3.AddAttribute(75, "Spacing", 1);
                             __builder3.AddAttribute(76, "ChildContent", (RenderFragment)(__builder4 =>
                             {
                                 foreach (var component in Component.Components)
                                 {
                                     __builder4.OpenComponent<MudItem>(77);
-                                    __builder4.AddAttribute(78, "xs", (object)GetCellWidth(Component.ColumnCount));
+                                    __builder4.AddAttribute(78, "xs", GetCellWidth(Component.ColumnCount));
                                     __builder4.AddAttribute(79, "ChildContent", (RenderFragment)(__builder5 =>
                                     {
                                         __builder5.OpenComponent<ChildSchemaComponentRenderer>(80);
-                                        __builder5.AddAttribute(81, "Model", (object)component);
-                                        __builder5.AddAttribute(82, "IsInTabOrRootContainer", (object)true);
+                                        __builder5.AddAttribute(81, "Model", component);
+                                        __builder5.AddAttribute(82, "IsInTabOrRootContainer", true);
                                         __builder5.CloseComponent();
                                     }
                                     ));
@@ -232,19 +232,19 @@ public class Container : SchemaViewComponentBase<ContainerComponent>
                 else
                 {
                     __builder.OpenComponent<MudGrid>(83);
-                    __builder.AddAttribute(84, "Justify", (object)Justify.SpaceBetween);
-                    __builder.AddAttribute(85, "Spacing", (object)1);
+                    __builder.AddAttribute(84, "Justify", Justify.SpaceBetween);
+                    __builder.AddAttribute(85, "Spacing", 1);
                     __builder.AddAttribute(86, "ChildContent", (RenderFragment)(__builder2 =>
                     {
                         foreach (var component in Component.Components)
                         {
                             __builder2.OpenComponent<MudItem>(87);
-                            __builder2.AddAttribute(88, "xs", (object)GetCellWidth(Component.ColumnCount));
+                            __builder2.AddAttribute(88, "xs", GetCellWidth(Component.ColumnCount));
                             __builder2.AddAttribute(89, "ChildContent", (RenderFragment)(__builder3 =>
                             {
                                 __builder3.OpenComponent<ChildSchemaComponentRenderer>(90);
-                                __builder3.AddAttribute(91, "Model", (object)component);
-                                __builder3.AddAttribute(92, "IsInTabOrRootContainer", (object)true);
+                                __builder3.AddAttribute(91, "Model", component);
+                                __builder3.AddAttribute(92, "IsInTabOrRootContainer", true);
                                 __builder3.CloseComponent();
                             }
                             ));

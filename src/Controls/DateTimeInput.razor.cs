@@ -31,18 +31,18 @@ public class DateTimeInput : SchemaInputComponentBase<DateTimeInputComponent>
             }
 
             __builder.OpenComponent<VelranexDateTimePicker>(4);
-            __builder.AddAttribute(5, "ControlType", (object)this.PickerType);
-            __builder.AddAttribute(6, "DateValue", (object)this.tempDateValue);
-            __builder.AddAttribute(7, "TimeValue", (object)this.tempTimeValue);
-            __builder.AddAttribute(8, "DateValueChanged", (object)EventCallback.Factory.Create<DateTime?>((object)this, new Func<DateTime?, Task>(this.DateValueChanged)));
-            __builder.AddAttribute(9, "TimeValueChanged", (object)EventCallback.Factory.Create<TimeSpan?>((object)this, new Func<TimeSpan?, Task>(this.TimeValueChanged)));
-            __builder.AddAttribute(10, "Error", (object)this.ValidationError);
-            __builder.AddAttribute(11, "ErrorText", (object)this.ErrorText);
-            __builder.AddAttribute(12, "Clearable", (object)true);
+            __builder.AddAttribute(5, "ControlType", PickerType);
+            __builder.AddAttribute(6, "DateValue", tempDateValue);
+            __builder.AddAttribute(7, "TimeValue", tempTimeValue);
+            __builder.AddAttribute(8, "DateValueChanged", EventCallback.Factory.Create<DateTime?>(this, DateValueChanged));
+            __builder.AddAttribute(9, "TimeValueChanged", EventCallback.Factory.Create<TimeSpan?>(this, TimeValueChanged));
+            __builder.AddAttribute(10, "Error", ValidationError);
+            __builder.AddAttribute(11, "ErrorText", ErrorText);
+            __builder.AddAttribute(12, "Clearable", true);
             // A disabled field makes the picker read-only; it stays visible.
-            __builder.AddAttribute(13, "ReadOnly", (object)this.Disabled);
-            __builder.AddAttribute(14, "HelperText", (object)localization.GetStringOrDefault(Component.Description, ""));
-            __builder.AddAttribute(15, "LabelText", (object)(this.Label.Length <= MAX_LABEL_LENGTH ? this.Label : string.Empty));
+            __builder.AddAttribute(13, "ReadOnly", Disabled);
+            __builder.AddAttribute(14, "HelperText", localization.GetStringOrDefault(Component.Description, ""));
+            __builder.AddAttribute(15, "LabelText", Label.Length <= MAX_LABEL_LENGTH ? Label : string.Empty);
             __builder.CloseComponent();
         }
     }

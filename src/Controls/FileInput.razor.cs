@@ -186,7 +186,7 @@ public class FileInput : SchemaInputComponentBase<FileUploadComponent>
         // field keeps its previous state.
         if (attachmentId != null && isOk)
         {
-            Component.Value = (object)attachmentId;
+            Component.Value = attachmentId;
             // Validation runs before ValueChanged so listeners see the control already validated
             // with the new id.
             await ValidateControl();

@@ -72,8 +72,8 @@ namespace Velranex.RecursiveInput.Views.Controls
             if (Model is MultiContainerComponent multiContainer)
             {
                 builder.OpenComponent<MultiContainer>(4);
-                builder.AddAttribute(5, "ContainerElementsAdded", EventCallback.Factory.Create(this, (Func<object, Task>)InputValueChanged));
-                builder.AddAttribute(6, "ContainerElementsDeleted", EventCallback.Factory.Create(this, (Action)MultiContainerElementsDeleted));
+                builder.AddAttribute(5, "ContainerElementsAdded", EventCallback.Factory.Create(this, InputValueChanged));
+                builder.AddAttribute(6, "ContainerElementsDeleted", EventCallback.Factory.Create(this, MultiContainerElementsDeleted));
                 builder.AddAttribute(7, "Component", multiContainer);
                 builder.CloseComponent();
             }
@@ -151,8 +151,8 @@ namespace Velranex.RecursiveInput.Views.Controls
         private void RenderInputControl<TControl>(RenderTreeBuilder builder, int sequence, object component) where TControl : IComponent
         {
             builder.OpenComponent<TControl>(sequence);
-            builder.AddAttribute(sequence + 1, "ValueChanged", EventCallback.Factory.Create<object>(this, (Func<object, Task>)InputValueChanged));
-            builder.AddAttribute(sequence + 2, "IsValidChanged", EventCallback.Factory.Create<bool>(this, (Func<bool, Task>)OnIsValidChanged));
+            builder.AddAttribute(sequence + 1, "ValueChanged", EventCallback.Factory.Create<object>(this, InputValueChanged));
+            builder.AddAttribute(sequence + 2, "IsValidChanged", EventCallback.Factory.Create<bool>(this, OnIsValidChanged));
             builder.AddAttribute(sequence + 3, "Component", component);
             builder.CloseComponent();
         }

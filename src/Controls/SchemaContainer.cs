@@ -77,7 +77,7 @@ namespace Velranex.RecursiveInput.Views.Controls
                 disabledBuilder.AddAttribute(19, "ChildContent", (RenderFragment)(readOnlyBuilder =>
                 {
                     readOnlyBuilder.OpenComponent<SchemaComponentRender>(20);
-                    readOnlyBuilder.AddAttribute(21, "IsValidChanged", EventCallback.Factory.Create<bool>(this, (Func<bool, Task>)OnIsValidChanged));
+                    readOnlyBuilder.AddAttribute(21, "IsValidChanged", EventCallback.Factory.Create<bool>(this, OnIsValidChanged));
                     readOnlyBuilder.AddAttribute(22, "ButtonPressed", EventCallback.Factory.Create<ButtonInputComponent.ButtonFunction>(this, OnClickActionButton));
                     // ValueChanged is passed straight through, so every value change reaches the
                     // host without filtering.

@@ -71,7 +71,7 @@ namespace Velranex.RecursiveInput.Views.Controls
             builder.AddAttribute(sequence + 8, "ErrorText", ErrorText);
             // An empty string is validated as null, so rules treat a cleared field the same as one
             // never filled.
-            builder.AddAttribute(sequence + 9, "Validation", (object)new Func<string, IEnumerable<string>>(v => Validate(string.IsNullOrEmpty(v) ? null : v)));
+            builder.AddAttribute(sequence + 9, "Validation", new Func<string, IEnumerable<string>>(v => Validate(string.IsNullOrEmpty(v) ? null : v)));
             builder.AddAttribute(sequence + 10, "Value", textValue);
             builder.AddAttribute(sequence + 11, "ValueChanged", EventCallback.Factory.Create<string>(this, ChangeValue));
             builder.AddAttribute(sequence + 12, "HelperText", localization.GetStringOrDefault(Component.Description, string.Empty));

@@ -36,7 +36,7 @@ namespace Velranex.RecursiveInput.Views.Controls
             builder.AddAttribute(5, "Class", "d-block");
             builder.AddAttribute(6, "Value", boolValue);
             builder.AddAttribute(7, "ValueChanged", EventCallback.Factory.Create<bool>(this, ChangeValue));
-            builder.AddAttribute(8, "Validation", (object)new Func<bool, IEnumerable<string>>(v => Validate(v)));
+            builder.AddAttribute(8, "Validation", new Func<bool, IEnumerable<string>>(v => Validate(v)));
             builder.AddAttribute(9, "Color", Color.Primary);
             builder.AddAttribute(10, "ReadOnly", Disabled);
             builder.AddAttribute(11, "Error", ValidationError);

@@ -52,7 +52,7 @@ namespace Velranex.RecursiveInput.Views.Controls
             builder.AddAttribute(7, "Variant", Variant.Outlined);
             builder.AddAttribute(8, "ReadOnly", Disabled);
             builder.AddAttribute(9, "Immediate", true);
-            builder.AddAttribute(10, "Validation", (object)new Func<string, IEnumerable<string>>(v => Validate(string.IsNullOrEmpty(v) ? null : v)));
+            builder.AddAttribute(10, "Validation", new Func<string, IEnumerable<string>>(v => Validate(string.IsNullOrEmpty(v) ? null : v)));
             builder.AddAttribute(11, "Error", ValidationError);
             // The converter pairs with the null handling in ChangeValue, so an empty field is
             // stored as null.

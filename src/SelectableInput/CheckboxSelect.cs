@@ -62,8 +62,8 @@ public class CheckboxSelect<T> : SelectableInputComponentBase<T>
         if (Items.Count == 0 && IsLoading)
         {
             builder.OpenComponent<MudStack>(9);
-            builder.AddAttribute(10, "AlignItems", (AlignItems?)AlignItems.Center);
-            builder.AddAttribute(11, "Justify", (Justify?)Justify.Center);
+            builder.AddAttribute(10, "AlignItems", AlignItems.Center);
+            builder.AddAttribute(11, "Justify", Justify.Center);
             builder.AddAttribute(12, "Class", "pa-16");
             builder.AddAttribute(13, "ChildContent", (RenderFragment)(loading =>
             {
@@ -77,8 +77,8 @@ public class CheckboxSelect<T> : SelectableInputComponentBase<T>
         else if (Items.Count == 0)
         {
             builder.OpenComponent<MudStack>(17);
-            builder.AddAttribute(18, "AlignItems", (AlignItems?)AlignItems.Center);
-            builder.AddAttribute(19, "Justify", (Justify?)Justify.Center);
+            builder.AddAttribute(18, "AlignItems", AlignItems.Center);
+            builder.AddAttribute(19, "Justify", Justify.Center);
             builder.AddAttribute(20, "Class", "pa-16");
             builder.AddAttribute(21, "ChildContent", (RenderFragment)(empty =>
             {

@@ -88,8 +88,8 @@ public class ListBoxSingleSelect<T> : SelectableInputComponentBase<T>
         if (Items.Count == 0)
         {
             builder.OpenComponent<MudStack>(19);
-            builder.AddAttribute(20, "AlignItems", (AlignItems?)AlignItems.Center);
-            builder.AddAttribute(21, "Justify", (Justify?)Justify.Center);
+            builder.AddAttribute(20, "AlignItems", AlignItems.Center);
+            builder.AddAttribute(21, "Justify", Justify.Center);
             builder.AddAttribute(22, "Class", "pa-16");
             builder.AddAttribute(23, "ChildContent", (RenderFragment)(empty =>
             {
@@ -121,7 +121,7 @@ public class ListBoxSingleSelect<T> : SelectableInputComponentBase<T>
 
                 stack.OpenComponent<MudListItem<object>>(37);
                 // Horizontal rows use full-height items; vertical lists use dense items.
-                stack.AddAttribute(38, "Dense", (bool?)!Horizontal);
+                stack.AddAttribute(38, "Dense", !Horizontal);
                 stack.AddAttribute(39, "Disabled", ItemDisabledSelector(item));
                 stack.AddAttribute(40, "Text", ItemsLabelSelector(item));
                 stack.AddAttribute(41, "Value", ItemsValueSelector(item));
