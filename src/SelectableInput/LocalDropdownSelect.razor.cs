@@ -17,18 +17,18 @@ public partial class LocalDropdownSelect : SchemaInputComponentBase<LocalSelecta
     /// Holds the multi-select value; stays null while MultiSelect is false, and objectValue is used
     /// instead.
     /// </summary>
-    private System.Collections.Generic.IEnumerable<object>? selectedValues;
+    private IEnumerable<object>? selectedValues;
     private object? objectValue;
     [Inject] private IBaseService baseService { get; set; } = null!;
     [Inject] private PopupService popupService { get; set; } = null!;
     [Inject] private ILocalizationService localization { get; set; } = null!;
 
-    private System.Func<string, System.Threading.Tasks.Task<System.Collections.Generic.IEnumerable<SelectableItem>>>? searchFunc;
+    private Func<string, Task<IEnumerable<SelectableItem>>>? searchFunc;
     /// <summary>
     /// An item with no Enabled rule, or with no parent renderer to evaluate rules, is never
     /// disabled.
     /// </summary>
-    private System.Func<SelectableItem, bool> itemDisabledSelector => (item =>
+    private Func<SelectableItem, bool> itemDisabledSelector => (item =>
     {
         if (item.Enabled is null || ParentRenderer is null) return false;
         return !ParentRenderer.EvaluateComponentLogic(item.Enabled, Component, item.Value, null, false);
@@ -37,7 +37,7 @@ public partial class LocalDropdownSelect : SchemaInputComponentBase<LocalSelecta
     /// An item with no Visible rule, or with no parent renderer, always shows; this is the opposite
     /// default to the disabled selector.
     /// </summary>
-    private System.Func<SelectableItem, bool> itemVisibleSelector => (item =>
+    private Func<SelectableItem, bool> itemVisibleSelector => (item =>
     {
         if (item.Visible is null || ParentRenderer is null) return true;
         return ParentRenderer.EvaluateComponentLogic(item.Visible, Component, item.Value, null, false);
@@ -66,13 +66,13 @@ public partial class LocalDropdownSelect : SchemaInputComponentBase<LocalSelecta
         }
         // A value that is not an IEnumerable<object> becomes null here, so a mismatched stored
         // value shows as no selection.
-        selectedValues = Component.Value as System.Collections.Generic.IEnumerable<object>;
+        selectedValues = Component.Value as IEnumerable<object>;
     }
-    private System.Threading.Tasks.Task<System.Collections.Generic.IEnumerable<SelectableItem>> Search(string input)
+    private Task<IEnumerable<SelectableItem>> Search(string input)
     {
         // The search is case-sensitive and looks only at the label in the current two-letter
         // language; an item with no label for that language makes the indexer fail.
-        return System.Threading.Tasks.Task.FromResult(Component.Items.FindAll(x => x.Label[localization.ChoseLanguage().TwoLetterISOLanguageName].Contains(input)).AsEnumerable());
+        return Task.FromResult(Component.Items.FindAll(x => x.Label[localization.ChoseLanguage().TwoLetterISOLanguageName].Contains(input)).AsEnumerable());
     }
 
     private async Task ChangeValue(object input)
@@ -86,7 +86,7 @@ public partial class LocalDropdownSelect : SchemaInputComponentBase<LocalSelecta
         await ValueChanged.InvokeAsync(Component.Value);
     }
 
-    private async Task ChangeValues(System.Collections.Generic.List<object?>? input)
+    private async Task ChangeValues(List<object?>? input)
     {
         if (Component.MultiSelect is false) return;
         // An empty selection is stored as null rather than an empty list, so the value reads the
