@@ -96,9 +96,7 @@ namespace Velranex.RecursiveInput.Views.Controls
             // the renderer always gets a model.
             if (Schema is null)
             {
-                SchemaComponentBase schema;
-                schema = new LabelComponent { Title = localization.GetLocalizedString<CoreLanguageModel>(x => x.General.LoadPleaseWait) };
-                Schema = schema;
+                Schema = new LabelComponent { Title = localization.GetLocalizedString<CoreLanguageModel>(x => x.General.LoadPleaseWait) };
             }
         }
 

@@ -48,7 +48,7 @@ public class ListBoxSingleSelect<T> : SelectableInputComponentBase<T>
             paper.OpenComponent<MudList<object>>(8);
             paper.AddAttribute(9, "Class", Disabled ? "disabled-list" : "not-disabled-list");
             // With no items, or when disabled, clicks are ignored, so the selection cannot change.
-            paper.AddAttribute(10, "ReadOnly", !(!Disabled && Items.Count > 0));
+            paper.AddAttribute(10, "ReadOnly", Disabled || Items.Count == 0);
             paper.AddAttribute(11, "SelectedValue", Value);
             paper.AddAttribute(12, "SelectedValueChanged", EventCallback.Factory.Create<object>(this, ChangedOption));
             paper.AddAttribute(13, "Dense", true);

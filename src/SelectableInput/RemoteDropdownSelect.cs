@@ -121,7 +121,7 @@ public class RemoteDropdownSelect : SchemaInputComponentBase<RemoteSelectableCom
 		{
 			items = null;
 			SetSearchProperties();
-			searchFunc = async (s) => await Search(s);
+			searchFunc = Search;
 		}
 
 		if (Component.MultiSelect)
